@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class dontdestroy : MonoBehaviour {
+
+    void Start(){
+		DontDestroyOnLoad(gameObject);
+	}
+	
+	void Update(){
+
+	}
+}

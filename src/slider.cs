@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
+{
+
+	
+    private float time;
+    private int A;
+	
+
+    private Slider Slider;
+    public GameObject SLIDER;
+    private Button btn;
+
+    void Awake()
+    {
+        time = 0.0f;
+        btn = GetComponent<Button>();
+
+    }
+    
+    void Start()
+    {
+        Slider = SLIDER.GetComponent<Slider>();
+    }
+    void Update () {
+		if (A==1)
+		{
+            time = time + Time.deltaTime;
+            // After 3 seconds of hovering, the click fires every frame until the pointer leaves.
+            // The modulo only pauses it between 60 and 63 seconds.
+            if (time % 60.0f>3.0f)
+            {
+                btn.onClick.Invoke();
+            
+            }
+        }
+        // Leaving resets the timer, so the slider shows 0 and the next hover starts counting
+        // again.
+        if (A==0)
+        {
+            time = 0.0f;
+        }
+        Slider.value = time;
+        
+	}
+    
+
+    public void OnPointerEnter(PointerEventData eventData)//カーソルが当たった時
+    {
+		A=1;
+
+    }
+    public void OnPointerExit(PointerEventData eventData)//カーソルから離れたとき
+    {
+        A=0;
+    }
+}
