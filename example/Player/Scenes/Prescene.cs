@@ -1,0 +1,12 @@
+// Scene "prescene" (build index 3): boot; composed as ../shared/SCENES.md lists it.
+using UnityEngine;
+
+static partial class Scenes
+{
+    public static void Prescene()
+    {
+        Kit.Go("Boot").Add<prescene>();
+        Kit.Go("System").Add<dontdestroy>().gameObject.Add<Exe_Awake>();
+        Kit.Go("AccessLog").Add<AccessLogChecker>();
+    }
+}
