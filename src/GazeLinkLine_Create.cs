@@ -154,7 +154,7 @@ public class GazeLinkLine_Create : MonoBehaviour
     public void gazeLinkLineBoolReset()
     {
         gazeLinkLineFlag = !gazeLinkLineFlag;
-        SettingRepository.Save(SettingRepository.GeneralSetting.GazeTraceEnable, gazeLinkLineFlag.ToString());
+        SettingRepository.Save(SettingRepository.GeneralSetting.GazeTraceEnable, (gazeLinkLineFlag ? 1 : 0).ToString());
         
     }
 

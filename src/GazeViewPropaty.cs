@@ -21,6 +21,7 @@ public class GazeViewPropaty : MonoBehaviour
         gaze_Display=FindObjectOfType<Gaze_Display>();
 
         bool gazeview=Convert.ToBoolean(SettingRepository.Load(SettingRepository.GeneralSetting.GazeView));
+        Enable_Swich.value=gazeview?1:0;
         if(gazeview==true)
         {
             backGround.color=Color.green;

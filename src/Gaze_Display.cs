@@ -20,7 +20,7 @@ public class Gaze_Display : MonoBehaviour
         set { 
             is_Enable=value;
             canvas.enabled=value;
-            SaveGame.Save<bool>("GazeView",is_Enable);
+            SettingRepository.Save(SettingRepository.GeneralSetting.GazeView,is_Enable.ToString());
         }
     }
 
@@ -42,9 +42,9 @@ public class Gaze_Display : MonoBehaviour
     void Start()
     {
        icon_Transform=move_Icon.GetComponent<RectTransform>();
-       Is_Enable=SaveGame.Load<bool>("GazeView",false);
+       Is_Enable=System.Convert.ToBoolean(SettingRepository.Load(SettingRepository.GeneralSetting.GazeView));
        canvas.enabled=Is_Enable;
-       int num=SaveGame.Load<int>("GazeView_Sprite_Num",0);
+       int num=int.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeViewImageNumber));
        move_Icon.GetComponent<Image>().sprite=circle_Icon[num];
        if(num==0)
        {
@@ -92,7 +92,7 @@ public class Gaze_Display : MonoBehaviour
        {
             icon_Transform.sizeDelta=new Vector2(130,130); 
        }
-       SaveGame.Save<int>("GazeView_Sprite_Num",num);
+       SettingRepository.Save(SettingRepository.GeneralSetting.GazeViewImageNumber,num.ToString());
     }
 
 

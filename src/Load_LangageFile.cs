@@ -52,10 +52,10 @@ public class Load_LangageFile : MonoBehaviour
     private static Langage langage=Langage.English;
 
     public static Langage Langage {
-        get { return langage; }
+        get { return Localize.langage; }
         set { 
-            langage=value;
-            BayatGames.SaveGameFree.SaveGame.Save<Langage>("Langage",langage);
+            Localize.langage=value;
+            BayatGames.SaveGameFree.SaveGame.Save<Langage>("Langage",Localize.langage);
         }
     }
 
@@ -155,7 +155,7 @@ public class Load_LangageFile : MonoBehaviour
         Set_Langage(Langage,Texts_TitleScene,list_TitleScene);
         Set_Langage(Langage,Texts_Setting,list_Setting);
         option.BlockSomething_Reset();
-        option.BlockSomething_Reset();
+        option.BallSomething_Reset();
         option.BackGroundSomething_Reset();
         option.GazeTraceColor_LangageChange();
     }

@@ -415,12 +415,14 @@ public class Option : MonoBehaviour
 
         SaveGame.Save<int>("line", save_line);
         widthNum_Text.text = line.ToString();
+        BlockSUM();
     }
 
     private void Height_Value() {
         column = (int)Height_slider.value;
         SaveGame.Save<int>("column", column);
         heightNum_Text.text = column.ToString();
+        BlockSUM();
     }
 
     //目視・視野拡大・視線の切り替え 〜Eye / Field of view / Eye tracking~
@@ -574,6 +576,9 @@ public class Option : MonoBehaviour
         for (int i = 0; i < blockType_Text.Length; i++)
         {
             blockType_Text[i] = Localize._localizeData[Keys_BlockType[i]][localizeKey];
+        }
+        for (int i = 0; i < blockBreak_Text.Length; i++)
+        {
             blockBreak_Text[i] = Localize._localizeData[Keys_BlockBreak[i]][localizeKey];
         }
 

@@ -44,13 +44,14 @@ public class PlotDrow : MonoBehaviour
         while (readFile.Peek() != -1){
             string[] stBuffer = readFile.ReadLine().Split(',');
             Data.Add(stBuffer[0]);
-            k++;
+            Data.Add(stBuffer[1]);
+            k += 2;
         }
 
         i = 0;
         while (i < k)
         {
-            buffer.SetValue(Color.black, int.Parse(Data[i]) + int.Parse(Data[i + 1]) * w);
+            buffer.SetValue(Color.black, int.Parse(Data[i]) + w / 2 + (int.Parse(Data[i + 1]) + h / 2) * w);
             i += 2;
         }
         ballplot.SetPixels(buffer);

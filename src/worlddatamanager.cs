@@ -184,7 +184,7 @@ public class worlddatamanager : MonoBehaviour {
         myscore = int.Parse(Ranking.nowscore);
         int nowscore = 1;
         // Rank is 1 plus the count of higher scores, so equal scores share a rank.
-        for (k = datanum + datascore; k < Data_sum * datascore; k += datascore)
+        for (k = datanum + datascore; k < (Data_sum + 1) * datascore; k += datascore)
         {
             data = int.Parse(d[k]);
             if (myscore < data)
@@ -198,7 +198,7 @@ public class worlddatamanager : MonoBehaviour {
 		//Best
 		myscore = int.Parse(Ranking.bestscore);
         int bestscore = 1;
-        for (k = datanum + datascore; k < Data_sum * datascore; k += datascore)
+        for (k = datanum + datascore; k < (Data_sum + 1) * datascore; k += datascore)
         {
             data = int.Parse(d[k]);
             if (myscore < data)

@@ -14,7 +14,7 @@ static class Program
     static int Main(string[] args)
     {
         Console.OutputEncoding = new UTF8Encoding(false);
-        Debug.Logged += line => { if (line.StartsWith("Exception") || line.StartsWith("Error")) Console.Error.WriteLine(line); };
+        Debug.Logged += line => { if (line.StartsWith("Exception: ") || line.StartsWith("Error: ")) Console.Error.WriteLine(line); };
         Host.RegisterScene("Title", 0, Scenes.Title);
         Host.RegisterScene("block", 1, Scenes.Block);
         Host.RegisterScene("clear", 2, Scenes.Clear);
@@ -72,12 +72,15 @@ static class Program
         }
     }
 
-    /// <summary>An object by its name or its '/'-separated path from a root, active ones first.</summary>
+    /// <summary>An object by its name or its '/'-separated path from a root, active ones first;
+    /// "PATH#N" picks the N-th (from 0) of several objects with that name or path.</summary>
     static GameObject Find(string path)
     {
+        int hash = path.LastIndexOf('#'), nth = 0;
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
         var all = Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.scene.buildIndex != -2);
         Func<GameObject, bool> match = path.Contains("/") ? (Func<GameObject, bool>)(g => PathOf(g) == path.Trim('/') || PathOf(g).EndsWith("/" + path.Trim('/'))) : g => g.name == path;
-        return all.Where(match).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        return all.Where(match).OrderBy(g => g.activeInHierarchy ? 0 : 1).Skip(nth).FirstOrDefault();
     }
     static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 

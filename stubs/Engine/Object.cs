@@ -133,7 +133,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            transform.Walk(t => { if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>()); return true; });
+            // The object it is called on is always searched; its children only when active (or includeInactive).
+            transform.Walk(t => { if (includeInactive || t == transform || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>()); return true; });
             return list.ToArray();
         }
         public T GetComponentInParent<T>()

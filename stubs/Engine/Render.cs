@@ -117,6 +117,7 @@ namespace UnityEngine
         /// <summary>No renderer: writes a blank PNG of the screen's size; a relative path is taken from Application.dataPath.</summary>
         public static void CaptureScreenshot(string filename)
         {
+            filename = filename.Replace('\\', '/'); // Windows' separator, as the game's paths use it
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.dataPath, filename);
             using (var bmp = new System.Drawing.Bitmap(Screen.width, Screen.height))
             {

@@ -1,9 +1,11 @@
 // Stand-in for Unity's player loop (not Unity itself): scenes, frames, messages, coroutines, timers, destruction.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -40,6 +42,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once (the player's start).</summary>
         public static void LoadNow(string name)
         {
+            if (SynchronizationContext.Current != MainThread) SynchronizationContext.SetSynchronizationContext(MainThread);
             foreach (GameObject go in objects.ToList())
                 if (go.transform.parent == null && go.sceneField != DontDestroyScene && go.sceneField != PrefabScene) DestroyNow(go);
             ActiveScene = new Scene(name, scenes[name].index);
@@ -155,6 +158,7 @@ namespace UnityEngine
             Time.unscaledTime += FrameTime;
             Time.frameCount++;
             foreach (MonoBehaviour mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
+            MainThread.Run();
             RunTimers();
             RunCoroutines(false);
             foreach (MonoBehaviour mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
@@ -162,6 +166,7 @@ namespace UnityEngine
             foreach (var d in pendingDestroy.Where(d => d.time <= Time.time).ToList()) { pendingDestroy.Remove(d); DestroyNow(d.target); }
             objects.RemoveAll(g => g.destroyed);
             Input.EndFrame();
+            Screen.EndFrame();
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadNow(s); }
         }
 
@@ -213,6 +218,20 @@ namespace UnityEngine
                 if (owner.destroyed || !owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove((owner, co)); continue; }
                 if (co.Ready(endOfFrame)) co.Advance();
                 if (co.done) coroutines.Remove((owner, co));
+            }
+        }
+
+        // ---- the main thread's SynchronizationContext: work posted to it (await continuations, Post) runs once a frame after Update ----
+        static readonly MainThreadContext MainThread = new MainThreadContext();
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly ConcurrentQueue<(SendOrPostCallback call, object state)> queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
+            public override SynchronizationContext CreateCopy() => this;
+            internal void Run()
+            {
+                for (int n = queue.Count; n > 0 && queue.TryDequeue(out var work); n--)
+                    try { work.call(work.state); } catch (Exception e) { Debug.LogException(e); }
             }
         }
 

@@ -69,16 +69,26 @@ namespace UnityEngine
 
     public static class Screen
     {
+        // A full-screen or resolution switch happens when the frame ends (Host.Frame calls EndFrame), as in the player.
+        static bool full;
+        static (int w, int h)? pendingSize;
+        static bool? pendingFull;
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static bool fullScreen { get; set; }
+        public static bool fullScreen { get => full; set => pendingFull = value; }
         public static FullScreenMode fullScreenMode { get => fullScreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; set => fullScreen = value != FullScreenMode.Windowed; }
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        /// <summary>In a window, the desktop's resolution; in full screen, the game's.</summary>
+        public static Resolution currentResolution => full ? new Resolution { width = width, height = height, refreshRate = 60 } : new Resolution { width = 1920, height = 1080, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { currentResolution };
         public static float dpi => 96;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { pendingSize = (w, h); fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int refreshRate) => SetResolution(w, h, full);
         public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
+        internal static void EndFrame()
+        {
+            if (pendingSize is (int w, int h)) { width = w; height = h; pendingSize = null; }
+            if (pendingFull is bool f) { full = f; pendingFull = null; }
+        }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
