@@ -354,7 +354,7 @@ public class BlockNumber : Option
     }
     IEnumerator Delay3()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSecondsRealtime(0.5f);
         Application.Quit();
     }
 

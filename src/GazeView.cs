@@ -98,7 +98,7 @@ public class GazeView : MonoBehaviour
     // Counter
     private int i;
 
-    private const string gazeViewSceenShot_1SecondPath = @".\YOUR_RECORD\";
+    private const string gazeViewSceenShot_1SecondPath = @"./YOUR_RECORD/";
 
     private const string conbineSSAndHMPath = @".\YOUR_RECORD\";
     private string gazeViewSceenShot_1Second;
@@ -340,7 +340,7 @@ public class GazeView : MonoBehaviour
     private void ConbineSSAndHM_Method()
     {
         System.Drawing.Bitmap bmp1 = new System.Drawing.Bitmap(gazeViewSceenShot_1Second);
-        System.Drawing.Bitmap bmp2 = new System.Drawing.Bitmap(@".\YOUR_RECORD\" + playDate + "_HM.png");
+        System.Drawing.Bitmap bmp2 = new System.Drawing.Bitmap(@"./YOUR_RECORD/" + playDate + "_HM.png");
 
         System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp1);
 
@@ -353,7 +353,7 @@ public class GazeView : MonoBehaviour
 
 
         //ファイル名を決定
-        bmp1.Save(@".\YOUR_RECORD\" + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
+        bmp1.Save(@"./YOUR_RECORD/" + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
 
         bmp1.Dispose();
         bmp2.Dispose();

@@ -43,6 +43,10 @@ static class Program
             case "wait":
                 for (int n = Mathf.RoundToInt(float.Parse(arg, CultureInfo.InvariantCulture) / Host.FrameTime); n > 0 && !Host.QuitRequested; n--) Host.Frame();
                 break;
+            case "sleep":
+                System.Threading.Thread.Sleep((int)(float.Parse(arg, CultureInfo.InvariantCulture) * 1000));
+                Host.Frame();
+                break;
             case "key": Input.Set(arg, true); Host.Frame(); Input.Set(arg, false); break;
             case "hold": Input.Set(arg, true); break;
             case "release": Input.Set(arg, false); break;
@@ -64,7 +68,9 @@ static class Program
             case "show":
                 GameObject root = arg == "" ? null : Find(arg);
                 if (arg != "" && root == null) { Console.WriteLine("no such object: " + arg); return; }
-                Console.WriteLine("[" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "] time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture));
+                Console.WriteLine("[" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "] time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture)
+                    + (Cursor.visible ? " cursor" : " no-cursor") + (Screen.fullScreen ? " fullscreen " : " window ") + Screen.width + "x" + Screen.height);
+                if (root != null) Console.WriteLine("at " + root.transform.position + " rotation " + root.transform.eulerAngles + " scale " + root.transform.lossyScale);
                 foreach (GameObject g in root != null ? new[] { root } : Host.Roots()) Show(g.transform, 0);
                 break;
             case "quit": Host.Quit(); break;

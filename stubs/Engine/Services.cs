@@ -133,12 +133,13 @@ namespace UnityEngine
     public static class Debug
     {
         static readonly object gate = new object();
+        static StreamWriter log;
         /// <summary>Log lines go to Player.log in the working folder; the host may also watch them.</summary>
         public static event Action<string> Logged;
         static void Write(string kind, object message)
         {
             string line = (kind == "" ? "" : kind + ": ") + (message?.ToString() ?? "Null");
-            lock (gate) File.AppendAllText("Player.log", line + Environment.NewLine);
+            lock (gate) { if (log == null) log = new StreamWriter("Player.log", true) { AutoFlush = true }; log.WriteLine(line); }
             Logged?.Invoke(line);
         }
         public static void Log(object message) => Write("", message);

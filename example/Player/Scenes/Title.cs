@@ -134,6 +134,7 @@ static partial class Scenes
             TitleLabelledButton("ControlEyeTracking", game, null, "Option_Control_EyeTracking"),
         };
         control[2].gameObject.Add<GazeFlagChecker>();  // the eye-tracking mode is for the gaze only
+        control[2].interactable = false;  // GazeFlagChecker reacts to changes only; the gaze starts off
         Image racketImage = Kit.Image("RacketImage", game);
         racketImage.gameObject.Add<RacketImage>(r => { r.image = racketImage; r.RacketControl = Kit.Sprites("Racket_Mouse", "Racket_Step", "Racket_Sweep"); });
         TitleLabel("PowerModeLabel", game, "Option_PowerMode");
