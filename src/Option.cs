@@ -240,6 +240,7 @@ public class Option : MonoBehaviour
     {
         Exe_Awake.Cursor_flag = true;
         Option_Tab(0);
+        BGM_Push(SaveGame.Load<bool>("bgmswich", false) ? 1 : 0);
     }
 
     // Tabメニューの初期化
@@ -661,6 +662,7 @@ public class Option : MonoBehaviour
         Ball_Color = SaveGame.Load<int>("ballcolor", 0);
         ballColor_Dropdown.value = Ball_Color;
         ballColor_Dropdown.captionImage.color = colors[ballColor_Dropdown.value];
+        Ball_Color_Push(Ball_Color);
 
         ballColor_Dropdown.onValueChanged.AddListener(
         (int _) =>

@@ -144,6 +144,37 @@ public class SoundAndDeviceTests
     }
 
     [Fact]
+    public void WithoutADeviceTheSearchEndsAtNoneAndFSearchesAgain()
+    {
+        using (var run = new PlayerRun())
+        {
+            int seconds = 2 * SerialPort.GetPortNames().Length + 1;
+            string[] s = Shows(run.Play(Title + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
+            Assert.Contains("VibeVersion \"None\"", s[0]);
+            if (seconds > 1) Assert.DoesNotContain("VibeVersion \"None\"", s[1]);   // still searching the ports
+            Assert.Contains("VibeVersion \"None\"", s[2]);
+            Assert.Equal("", run.Errors);
+        }
+    }
+
+    // Nothing in the Showcase rescales the parent, so the test does that part itself.
+    [Fact]
+    public void LossyscaleKeepsItsWorldSizeWhenItsParentScales()
+    {
+        var parent = new UnityEngine.GameObject("ScaledParent");
+        parent.transform.localScale = new UnityEngine.Vector3(2, 2, 2);
+        var child = new UnityEngine.GameObject("KeepSize");
+        child.transform.SetParent(parent.transform, false);
+        child.AddComponent<lossyscale>();
+        UnityEngine.Host.Frame();
+        parent.transform.localScale = new UnityEngine.Vector3(4, 1, 8);
+        UnityEngine.Host.Frame();
+        Assert.Equal("(2.0, 2.0, 2.0)", child.transform.lossyScale.ToString());
+        UnityEngine.Object.Destroy(parent);
+        UnityEngine.Host.Frame();
+    }
+
+    [Fact]
     public void AccessLogIsPostedOnceAtStartAndNotRetried()
     {
         // A proxy on this machine stands in for the network: it records each request's first line and answers 502.

@@ -110,7 +110,7 @@ static class Program
                 case Text tx: if (tx.enabled) sb.Append(" \"" + tx.text.Replace("\n", "\\n") + "\""); break;
                 case TMP_Text tm: if (tm.enabled) sb.Append(" \"" + tm.text.Replace("\n", "\\n") + "\""); break;
                 case Image im: if (im.enabled) sb.Append(" image(" + (im.sprite != null ? im.sprite.name : "none") + ", " + im.color + ")"); break;
-                case RawImage ri: if (ri.enabled) sb.Append(" raw(" + (ri.texture != null ? ri.texture.name : "none") + ")"); break;
+                case RawImage ri: if (ri.enabled) sb.Append(" raw(" + (ri.texture != null ? ri.texture.name : "none") + ", " + ri.color + ")"); break;
                 case Slider sl: sb.Append(" slider=" + sl.value.ToString("0.##", CultureInfo.InvariantCulture) + (sl.interactable ? "" : " (off)")); break;
                 case Scrollbar sc: sb.Append(" scroll=" + sc.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case Toggle tg: sb.Append(" toggle=" + (tg.isOn ? "on" : "off")); break;
