@@ -136,6 +136,7 @@ public class StagePlayTests
         Has(s[0], "Explosion ♪se_explosion");
         Assert.Equal(3, Count(s[0], @"BlockExplosion\(Clone\)"));
         Has(s[1], "Split ♪se_split");
+        Assert.Equal(2, Count(s[1], @"CollapseBlock\(Clone\)"));  // split into two pieces
         Assert.Equal(0, Count(s[0] + s[1], @"Cube\(Clone\)"));
         Has(s[2], "FourCutCube(Clone) ♪fourcut_break");
         Assert.Equal(4, Count(s[2], @"  Piece\d material\(CutBlock_"));

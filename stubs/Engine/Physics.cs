@@ -59,18 +59,19 @@ namespace UnityEngine
         {
             get
             {
+                // The box's world axes, snapped where a turn by a multiple of 90 degrees leaves float noise.
                 Bounds local = LocalBox;
-                Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
-                for (int i = 0; i < 8; i++)
+                Vector3 e = Vector3.Scale(local.extents, transform.lossyScale), extents = Vector3.zero;
+                for (int i = 0; i < 3; i++)
                 {
-                    Vector3 corner = local.center + Vector3.Scale(local.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-                    Vector3 w = transform.TransformPoint(corner);
-                    min = Vector3.Min(min, w); max = Vector3.Max(max, w);
+                    Vector3 axis = transform.rotation * new Vector3(i == 0 ? 1 : 0, i == 1 ? 1 : 0, i == 2 ? 1 : 0);
+                    for (int k = 0; k < 3; k++) extents[k] += Mathf.Abs(Snap(axis[k]) * e[i]);
                 }
-                var b = new Bounds(); b.SetMinMax(min, max); return b;
+                return new Bounds(transform.TransformPoint(local.center), extents * 2);
             }
         }
         public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
+        static float Snap(float v) => Mathf.Abs(v) < 1e-5f ? 0 : Mathf.Abs(Mathf.Abs(v) - 1) < 1e-5f ? Mathf.Sign(v) : v;
     }
     public class BoxCollider : Collider
     {
