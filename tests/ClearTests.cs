@@ -7,13 +7,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static PlayerRun;
 
 public class ClearTests
 {
     const string Record = "YOUR_RECORD/saveData.csv";
-
-    /// <summary>From Title into a game: accept the licence, Start, Condition.</summary>
-    const string NewGame = "wait 1\nclick Yes\nclick Start\nclick Condition\n";
 
     /// <summary>Plays the stage to its end as a user who lets the balls go: the racket parked at the
     /// left, the ball sped up (↑), Next when a stage is cleared, Clear (game over) when it shows.</summary>
@@ -37,29 +35,20 @@ public class ClearTests
         {
             Games(run, "12 05/01 10:00");
             string one = run.Play("wait 0.2\nshow Ranking\n", "clear");
-            Assert.Contains("ScoreResult \" :  12\"", one);
-            Assert.Contains("TimeResult \" :  05/01 10:00\"", one);
-            Assert.Contains("First \"1st : 12  05/01 10:00\"", one);
-            Assert.Contains("Second \"2nd : 0 00/00 00:00\"", one);
-            Assert.Contains("Third \"3rd : 0 00/00 00:00\"", one);
+            Has(one, "ScoreResult \" :  12\"", "TimeResult \" :  05/01 10:00\"", "First \"1st : 12  05/01 10:00\"", "Second \"2nd : 0 00/00 00:00\"",
+                "Third \"3rd : 0 00/00 00:00\"");
             Assert.Equal("", run.Errors);
 
             Games(run, "5 05/01 10:00", "20 05/02 11:00");
             string two = run.Play("wait 0.2\nshow Ranking\n", "clear");
-            Assert.Contains("ScoreResult \" :  20\"", two);
-            Assert.Contains("First \"1st : 20  05/02 11:00\"", two);
-            Assert.Contains("Second \"2nd : 5  05/01 10:00\"", two);
-            Assert.Contains("Third \"3rd : 0 00/00 00:00\"", two);
+            Has(two, "ScoreResult \" :  20\"", "First \"1st : 20  05/02 11:00\"", "Second \"2nd : 5  05/01 10:00\"", "Third \"3rd : 0 00/00 00:00\"");
             Assert.Equal("", run.Errors);
 
             // Five games, the last neither best nor worst: each time follows its score through the sort.
             Games(run, "5 05/01 10:00", "20 05/02 11:00", "8 05/03 12:00", "15 05/04 13:00", "9 05/05 14:00");
             string five = run.Play("wait 0.2\nshow Ranking\n", "clear");
-            Assert.Contains("ScoreResult \" :  9\"", five);
-            Assert.Contains("TimeResult \" :  05/05 14:00\"", five);
-            Assert.Contains("First \"1st : 20  05/02 11:00\"", five);
-            Assert.Contains("Second \"2nd : 15  05/04 13:00\"", five);
-            Assert.Contains("Third \"3rd : 9  05/05 14:00\"", five);
+            Has(five, "ScoreResult \" :  9\"", "TimeResult \" :  05/05 14:00\"", "First \"1st : 20  05/02 11:00\"", "Second \"2nd : 15  05/04 13:00\"",
+                "Third \"3rd : 9  05/05 14:00\"");
             Assert.Equal("", run.Errors);
         }
     }
@@ -106,9 +95,7 @@ public class ClearTests
             // Each cleared stage (9 blocks) adds a stage. GameOverScore and TotalScore both read BlockNumber.replay(),
             // whose Score first() zeroes before clear loads: both count the last stage's blocks (the code's behaviour).
             int stage = 1 + score / 9, blocks = score % 9;
-            Assert.Contains($"ScoreResult \" :  {score}\"", shown);
-            Assert.Contains($"TimeResult \" :  {day}\"", shown);
-            Assert.Contains($"First \"1st : {score}  {day}\"", shown);
+            Has(shown, $"ScoreResult \" :  {score}\"", $"TimeResult \" :  {day}\"", $"First \"1st : {score}  {day}\"");
             Assert.Contains($"GameOverScore\n    Text \"Block : {blocks} / 9\"", shown.Replace("\r", ""));
             Assert.Contains($"TotalScore\n    Text \" TotalScore : {blocks}\"", shown.Replace("\r", ""));
             string[] posted = File.ReadAllLines(server.Csv);

@@ -3,20 +3,18 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 public class GazeTests
 {
-    const string Play = "wait 1\nclick Yes\nclick Start\nclick Condition\n";
     const string GazeTab = "click SettingsTab\nclick OptionTab3\n";
-
-    static string Part(string shown, int i) => shown.Split(new[] { "\n[" }, StringSplitOptions.None)[i];
 
     [Fact]
     public void FirstEscRecordsTheGazeAndShowsTheHeatMapsWhichTheTogglesHide()
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Play + "mouse 100 100\nwait 1.2\nshow Heat\nkey Escape\nwait 0.3\nshow HeatMapCanvas\nshow LineMapCanvas\n"
+            string shown = run.Play(NewGame + "mouse 100 100\nwait 1.2\nshow Heat\nkey Escape\nwait 0.3\nshow HeatMapCanvas\nshow LineMapCanvas\n"
                 + "click HeatMapToggle\nshow HeatMapCanvas\nshow LineMapCanvas\n");
             Assert.Contains("Heat image(heat_mark", Part(shown, 0));
             Assert.Contains("HeatMapCanvas image(", Part(shown, 1));
@@ -78,7 +76,7 @@ public class GazeTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play("wait 1\nclick Yes\n" + GazeTab + "click HEATON\nshow HEATON\nshow HEATOFF\nclick HEATOFF\nshow HEATON\nshow HEATOFF\n"
+            string shown = run.Play(Accept + GazeTab + "click HEATON\nshow HEATON\nshow HEATOFF\nclick HEATOFF\nshow HEATON\nshow HEATOFF\n"
                 + "click MenuTab\nclick Start\nclick Condition\nwait 0.2\nshow HUD\n");
             const string marked = "image(none, RGBA(1.000, 0.996, 0.361, 1.000))", plain = "image(none, RGBA(1.000, 1.000, 1.000, 1.000))";
             Assert.Contains("HEATON " + marked, Part(shown, 0));
@@ -96,7 +94,7 @@ public class GazeTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play("wait 1\nclick Yes\n" + GazeTab + "set GazeColorDropdown 4\nset GazeTimeSlider 1\nset GazeWidthSlider 8\n"
+            string shown = run.Play(Accept + GazeTab + "set GazeColorDropdown 4\nset GazeTimeSlider 1\nset GazeWidthSlider 8\n"
                 + "click MenuTab\nclick Start\nclick Condition\nwait 1\nmouse 100 100\nwait 0.1\nshow GazeTraceCanvas\n"
                 + "key G\nmouse 100 100\nwait 0.05\nmouse 300 100\nwait 0.05\nshow GazeTraceCanvas\nshow 0#1\nwait 1.5\nshow 0\nclick GazeTrace\nwait 0.1\nshow GazeTraceCanvas\n");
             const string green = " image(none, RGBA(0.000, 1.000, 0.000, 1.000))";
@@ -120,7 +118,7 @@ public class GazeTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play("wait 1\nclick Yes\nmouse 200 150\nkey Z\nwait 0.1\nshow GazeMark\n" + GazeTab + "show GazeViewPanel\nclick GazeIconButton1\nshow GazeViewPanel\nshow GazeMark\n");
+            string shown = run.Play(Accept + "mouse 200 150\nkey Z\nwait 0.1\nshow GazeMark\n" + GazeTab + "show GazeViewPanel\nclick GazeIconButton1\nshow GazeViewPanel\nshow GazeMark\n");
             Assert.Contains("at (200.0, 150.0, 0.0)", Part(shown, 0));
             Assert.Contains("GazeMark image(GazeCircleSmall", Part(shown, 0));
             Assert.Contains("GazeViewText \"ON\"", Part(shown, 1));
@@ -149,7 +147,7 @@ public class GazeTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play("wait 1\nclick Yes\nclick SettingsTab\nshow GazeMouse\nclick ControlEyeTracking\nclick GazeMouse\nwait 0.1\nshow GazeMouse\n"
+            string shown = run.Play(Accept + "click SettingsTab\nshow GazeMouse\nclick ControlEyeTracking\nclick GazeMouse\nwait 0.1\nshow GazeMouse\n"
                 + "click ControlEyeTracking\nshow RacketImage\nclick GazeMouse\nwait 0.1\nshow GazeMouse\nshow ControlEyeTracking\n");
             Assert.Contains("GazeMouse image(none, RGBA(1.000, 1.000, 1.000, 0.400))", Part(shown, 0));
             Assert.Contains("nothing to click: ControlEyeTracking", Part(shown, 0));

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
 
 /// <summary>Runs the built player in a fresh working folder holding a copy of Assets/ and
 /// YOUR_RESOURCES/, feeds it a user's commands and keeps what it printed and wrote.</summary>
@@ -53,6 +57,22 @@ public sealed class PlayerRun : IDisposable
     public string Log => File.Exists(PathOf("Player.log")) ? File.ReadAllText(PathOf("Player.log")) : "";
     public string PathOf(string relative) => Path.Combine(Dir, relative);
     public string Read(string relative) => File.ReadAllText(PathOf(relative));
+
+    /// <summary>The licence prompt answered as a user does; from the Title into a game: that, Start, Condition.</summary>
+    public const string Accept = "wait 1\nclick Yes\n", NewGame = Accept + "click Start\nclick Condition\n";
+
+    /// <summary>What each `show` printed, in order, each from its header on.</summary>
+    public static string[] Shows(string shown) => Regex.Split(shown, @"(?m)^(?=\[\w+\] time )").Skip(1).ToArray();
+
+    /// <summary>The output cut before each line that starts with "[" (a show's header, which loses its "["): piece i.</summary>
+    public static string Part(string shown, int i) => shown.Split(new[] { "\n[" }, StringSplitOptions.None)[i];
+
+    /// <summary>The first position ("at (x, y, z)") in a show.</summary>
+    public static float[] At(string show) => Regex.Match(show, @"at \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)").Groups.Cast<Group>().Skip(1)
+        .Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+
+    public static void Has(string show, params string[] texts) { foreach (string t in texts) Assert.Contains(t, show); }
+    public static void Lacks(string show, params string[] texts) { foreach (string t in texts) Assert.DoesNotContain(t, show); }
 
     public void Dispose()
     {

@@ -9,16 +9,12 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>Issue 8: sound settings, mute cycle, BGM choice, screenshot, vibration device, access log and the Showcase
 /// scene (the TMP validators are in ValidatorTests).</summary>
 public class SoundAndDeviceTests
 {
-    const string Title = "wait 1\nclick Yes\n";
-
-    /// <summary>What each `show` printed, in order, each from its header on.</summary>
-    static string[] Shows(string shown) => Regex.Split(shown, @"(?m)^(?=\[\w+\] time )").Skip(1).ToArray();
-
     static float[] RotationX(IEnumerable<string> shows) =>
         shows.Select(s => float.Parse(Regex.Match(s, @"rotation \(([-\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
 
@@ -27,23 +23,20 @@ public class SoundAndDeviceTests
     {
         using (var run = new PlayerRun())
         {
-            string[] s = Shows(run.Play(Title + "click AudioBack\nshow\nclick AudioSettingButton\nclick BGMUp\nshow BGM\n"
+            string[] s = Shows(run.Play(Accept + "click AudioBack\nshow\nclick AudioSettingButton\nclick BGMUp\nshow BGM\n"
                 + "click BGMDown\nclick BGMDown\nclick BGMDown\nset SESlider 30\nshow AudioPanel\nclick SEMute\nshow SE\n", "Title"));
             Assert.Contains("AudioSettingButton", s[0]);
             Assert.DoesNotContain("AudioPanel", s[0]);
             Assert.Contains("BGMIcon image(Volume3", s[1]);
             Assert.Contains("BGMValue \"90\"", s[1]);
-            Assert.Contains("BGMIcon image(Volume2", s[2]);
-            Assert.Contains("BGMValue \"60\"", s[2]);
-            Assert.Contains("SEIcon image(Volume1", s[2]);
-            Assert.Contains("SEValue \"30\"", s[2]);
+            Has(s[2], "BGMIcon image(Volume2", "BGMValue \"60\"", "SEIcon image(Volume1", "SEValue \"30\"");
             Assert.Contains("SEIcon image(Volume0", s[3]);
             Assert.Contains("SEValue \"0\"", s[3]);
             Assert.Matches(@"set_value0\.3\r?\nset_Float:True", run.Log);  // the mixer takes v/100 (as dB: sqrt*80-80)
             Assert.Equal("", run.Errors);
 
             // Next run: the levels are loaded, SE still muted; unmuting restores its saved 30.
-            s = Shows(run.Play(Title + "show AudioPanel\nclick SEMute\nshow SE\n", "Title"));
+            s = Shows(run.Play(Accept + "show AudioPanel\nclick SEMute\nshow SE\n", "Title"));
             Assert.Contains("BGMValue \"60\"", s[0]);
             Assert.Contains("SEValue \"0\"", s[0]);
             Assert.Contains("SEValue \"30\"", s[1]);
@@ -58,7 +51,7 @@ public class SoundAndDeviceTests
         using (var run = new PlayerRun())
         {
             string step = "click MuteButton\nwait 0.1\nshow TitleCanvas\n";
-            string[] s = Shows(run.Play(Title + step + step + step + step + "click MuteButton\nclick Start\nclick Condition\nwait 1\n"
+            string[] s = Shows(run.Play(Accept + step + step + step + step + "click MuteButton\nclick Start\nclick Condition\nwait 1\n"
                 + "show MuteButton\nkey B\nwait 0.1\nshow MuteButton\n", "Title"));
             string[][] expected =
             {
@@ -67,8 +60,7 @@ public class SoundAndDeviceTests
                 new[] { "MuteButton image(Mute_Both", "BGMSlider slider=0", "SESlider slider=0" },
                 new[] { "MuteButton image(Mute_None", "BGMSlider slider=80", "SESlider slider=80" },
             };
-            for (int i = 0; i < 4; i++)
-                foreach (string e in expected[i]) Assert.Contains(e, s[i]);
+            for (int i = 0; i < 4; i++) Has(s[i], expected[i]);
 
             // In play the state (BGM muted) carries over, and B steps the saved profiles and the mixer to "SE muted".
             Assert.Contains("MuteButton image(mute_bgm", s[4]);
@@ -86,7 +78,7 @@ public class SoundAndDeviceTests
         using (var run = new PlayerRun())
         {
             File.WriteAllText(run.PathOf("YOUR_RESOURCES/BGM/Broken.wav"), "not a wave file");  // rows: Defalt_BGM, Broken, Silence
-            string[] s = Shows(run.Play(Title + "set BGMDropdown#1 2\nwait 0.1\nshow BGMSelect\nclick BGMClose\nshow TitleBGM\n"
+            string[] s = Shows(run.Play(Accept + "set BGMDropdown#1 2\nwait 0.1\nshow BGMSelect\nclick BGMClose\nshow TitleBGM\n"
                 + "click Start\nclick Condition\nwait 5\nshow SetBGM\n", "Title"));
             Assert.Contains("BGMSelect ♪Silence", s[0]);
             Assert.Contains("TitleBGM ♪Title_BGM", s[1]);
@@ -94,7 +86,7 @@ public class SoundAndDeviceTests
             Assert.DoesNotContain("Audio_null", run.Log);
             Assert.Equal("", run.Errors);
 
-            s = Shows(run.Play(Title + "show BGMList\nset BGMDropdown#2 1\nclick BGMClose\nclick Start\nclick Adventure\nwait 1\n", "Title"));
+            s = Shows(run.Play(Accept + "show BGMList\nset BGMDropdown#2 1\nclick BGMClose\nclick Start\nclick Adventure\nwait 1\n", "Title"));
             Assert.Matches("BGMDropdown[^\n]*dropdown=2 \"Silence\"", s[0]);  // Condition's choice, from the last run
             Assert.Contains("Audio_null", run.Log);
             Assert.Equal("", run.Errors);
@@ -106,7 +98,7 @@ public class SoundAndDeviceTests
     {
         using (var run = new PlayerRun())
         {
-            string[] s = Shows(run.Play(Title + "key C\nshow Capture\nwait 0.3\nshow Capture\n"
+            string[] s = Shows(run.Play(Accept + "key C\nshow Capture\nwait 0.3\nshow Capture\n"
                 + "click Start\nclick Condition\nwait 1\nkey Escape\nkey Escape\nwait 1\nshow\n", "Title"));
             Assert.Contains("Capture ♪camera_shutter", s[0]);
             Assert.Contains("Shutter image(", s[0]);
@@ -123,20 +115,18 @@ public class SoundAndDeviceTests
     {
         using (var run = new PlayerRun())
         {
-            string[] s = Shows(run.Play(Title + "show\nclick VibeTimePlus\nclick VibeTimePlus\nclick VibeTimeMinus\nclick RelayToggle\n"
+            string[] s = Shows(run.Play(Accept + "show\nclick VibeTimePlus\nclick VibeTimePlus\nclick VibeTimeMinus\nclick RelayToggle\n"
                 + "key Space\nshow VibemanPanel\n", "Title"));
             Assert.Contains("VibemanState(Clone) [DontDestroyOnLoad]", s[0]);
             string[] ports = SerialPort.GetPortNames();
             if (ports.Length > 0)
                 Assert.Matches("COMDropdown[^\n]*dropdown=\\d+ \"(" + string.Join("|", ports.Select(Regex.Escape)) + ")\"", s[0]);
-            Assert.Contains("VibeTime \"300ms\"", s[1]);
-            Assert.Contains("RelayToggle toggle=on", s[1]);
-            Assert.Contains("VibeRaycast image(", s[1]);
+            Has(s[1], "VibeTime \"300ms\"", "RelayToggle toggle=on", "VibeRaycast image(");
             Assert.Matches(@"ErrorSystem.NullReferenceException[^\n]*\r?\n\s+at VibemanState.Write_Messeage", run.Log);
             Assert.Matches(@"error:System.NullReferenceException[^\n]*\r?\n\s+at VibemanState.SelialPort_Close", run.Log);  // on quit
             Assert.Equal("", run.Errors);
 
-            s = Shows(run.Play(Title + "show VibemanPanel\n", "Title"));
+            s = Shows(run.Play(Accept + "show VibemanPanel\n", "Title"));
             Assert.Contains("VibeTime \"300ms\"", s[0]);
             Assert.Contains("RelayToggle toggle=on", s[0]);
             Assert.Equal("", run.Errors);
@@ -149,7 +139,7 @@ public class SoundAndDeviceTests
         using (var run = new PlayerRun())
         {
             int seconds = 2 * SerialPort.GetPortNames().Length + 1;
-            string[] s = Shows(run.Play(Title + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
+            string[] s = Shows(run.Play(Accept + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
             Assert.Contains("VibeVersion \"None\"", s[0]);
             if (seconds > 1) Assert.DoesNotContain("VibeVersion \"None\"", s[1]);   // still searching the ports
             Assert.Contains("VibeVersion \"None\"", s[2]);

@@ -1,33 +1,25 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>Issue 5, from the Title (which sets the options). The ball leaves 4.1 s in, down at the stage speed plus a random
 /// sideways part: a racket held wide returns it, and a 1 × 1 stage's block is hit at a known time.</summary>
 public class StagePlayTests
 {
-    const string Yes = "wait 1\nclick Yes\n";
     const string OneBlock = "set text 1\nclick OptionTab2\nset WidthSlider 1\nset HeightSlider 1\n";
     const string Wide = "hold RightArrow\nwait 2\nrelease RightArrow\n";
 
     static string In(string options, string mode = "Condition") => "click SettingsTab\n" + options + "click MenuTab\nclick Start\nclick " + mode + "\n";
 
-    static string[] Shows(string shown) => Regex.Split(shown, @"(?m)^(?=\[\w+\] time )").Skip(1).ToArray();
-
     static int Count(string show, string line) => Regex.Matches(show, "(?m)^" + line).Count;
-    static void Has(string show, params string[] texts) { foreach (string t in texts) Assert.Contains(t, show); }
-    static void Lacks(string show, params string[] texts) { foreach (string t in texts) Assert.DoesNotContain(t, show); }
-
-    static float[] At(string show) => Regex.Match(show, @"at \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)").Groups.Cast<Group>().Skip(1)
-        .Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
 
     [Fact]
     public void StageIsBuiltFromTheOptions()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In("set text 1\nset BackgroundDropdown 1\nclick OptionTab2\nset WidthSlider 2\nset HeightSlider 2\nset BlockTypeDropdown 1\n")
+        string[] s = Shows(run.Play(Accept + In("set text 1\nset BackgroundDropdown 1\nclick OptionTab2\nset WidthSlider 2\nset HeightSlider 2\nset BlockTypeDropdown 1\n")
             + "wait 0.1\nshow\nkey T\nwait 1\n" + In("set BackgroundDropdown 0\nclick OptionTab2\nset BlockTypeDropdown 0\nset BlockBreakDropdown 2\n")
             + "wait 0.1\nshow\nkey T\nwait 1\nclick Start\nclick Adventure\nwait 0.1\nshow\n"));
         Assert.Equal(6, Count(s[0], @"Present[1-4]\(Clone\)"));
@@ -42,7 +34,7 @@ public class StagePlayTests
     public void CountdownThenTimerAndHudByOptions()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset Gide 1\nset Gide 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
+        string[] s = Shows(run.Play(Accept + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset Gide 1\nset Gide 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
             + "wait 0.5\nshow HUD\n" + string.Concat(Enumerable.Repeat("wait 1\nshow CountDown\n", 4)) + "wait 1\nshow HUD\nwait 2\nshow HUD/TimeCount2\n"));
         Has(s[0], "CountDown \"R  E  A  D  Y  ?\"", "Guide image(", "Heat image(");  // defaults: texts hidden, no power mode
         Lacks(s[0], "Blocks :", "Rapid image(");
@@ -61,7 +53,7 @@ public class StagePlayTests
     {
         using var run = new PlayerRun();
         string walls = string.Concat(Enumerable.Repeat("wait 0.25\nshow Rightwall\nshow Leftwall\n", 64));
-        string[] s = Shows(run.Play(Yes + In("set text 1\n") + Wide + "wait 2\nshow SetBGM\nshow Ball\nwait 0.3\nshow SetBGM\nshow Ball\n"
+        string[] s = Shows(run.Play(Accept + In("set text 1\n") + Wide + "wait 2\nshow SetBGM\nshow Ball\nwait 0.3\nshow SetBGM\nshow Ball\n"
             + "key UpArrow\nkey UpArrow\nshow SecretSpeed\nkey DownArrow\nshow SecretSpeed\nshow HUD/Speed\nshow Direction\nshow FutureBall\n" + walls + "show\n"));
         Lacks(s[0], "♪");  // 4 s in: no BGM, the ball waits
         Assert.Equal(new[] { 0f, 0f, -2f }, At(s[1]));
@@ -85,7 +77,7 @@ public class StagePlayTests
         using var run = new PlayerRun();
         // Where the ball lands is random: a fast ball under a deep stage comes back some 40 times in 45 s, a few of them
         // to the middle fifth.
-        string[] s = Shows(run.Play(Yes + In("set text 1\nset Rapid 1\nclick OptionTab2\nset WidthSlider 5\nset HeightSlider 8\n")
+        string[] s = Shows(run.Play(Accept + In("set text 1\nset Rapid 1\nclick OptionTab2\nset WidthSlider 5\nset HeightSlider 8\n")
             + "mouse 700 360\nwait 0.1\nshow Racket\nmouse 1280 360\nwait 0.1\nshow Racket\nmouse 0 360\nwait 0.1\nshow Racket\nmouse 640 360\n"
             + "hold LeftArrow\nwait 0.5\nrelease LeftArrow\nshow Racket\n" + string.Concat(Enumerable.Repeat("key UpArrow\n", 14))
             + "hold RightArrow\nwait 2.5\nrelease RightArrow\nshow Racket\n" + string.Concat(Enumerable.Repeat("wait 0.1\nshow Ball\n", 450))
@@ -103,7 +95,7 @@ public class StagePlayTests
     {
         using var run = new PlayerRun();
         const string look = "wait 0.1\nshow Racket\n";
-        string[] s = Shows(run.Play(Yes + In("click ControlFieldOfView\n") + look + "show FutureRacket(Clone)\nkey Space\n" + look
+        string[] s = Shows(run.Play(Accept + In("click ControlFieldOfView\n") + look + "show FutureRacket(Clone)\nkey Space\n" + look
             + "show FutureRacket(Clone)\nkey Mouse0\n" + look + "key button1\n" + look + "key LeftArrow\nkey Space\n" + look + "key R\n" + look
             + "wait 1\nkey T\nwait 1\nclick GazeMouse\n" + In("click ControlEyeTracking\n") + "wait 0.5\nshow Racket\nwait 0.5\nshow Racket\nkey Space\nwait 0.5\nshow Racket\n"
             + "key D\nwait 1\nshow Racket\nkey A\nkey A\nkey A\nkey A\nkey A\nwait 1\nshow Racket\nhold RightArrow\nwait 0.5\nrelease RightArrow\nshow Racket\nkey R\n" + look));
@@ -128,7 +120,7 @@ public class StagePlayTests
         using var run = new PlayerRun();
         const string hit = "key UpArrow\nkey UpArrow\nkey UpArrow\n" + Wide + "wait 5.7\nshow\n";  // hit at about 7.5 s
         // The first clear adds Stage 2 to the Title's list and selects it: pick Stage 1 again.
-        string[] s = Shows(run.Play(Yes + In(OneBlock) + hit + "key T\nwait 1\nset ConditionStage/Dropdown 1\n" + In("click OptionTab2\nset BlockBreakDropdown 1\n") + hit
+        string[] s = Shows(run.Play(Accept + In(OneBlock) + hit + "key T\nwait 1\nset ConditionStage/Dropdown 1\n" + In("click OptionTab2\nset BlockBreakDropdown 1\n") + hit
             + "key T\nwait 1\n" + In("click OptionTab2\nset BlockBreakDropdown 2\n") + hit + "wait 0.5\nshow FourCutCube(Clone)/Piece0\n"
             + "key T\nwait 1\n" + In("click OptionTab2\nset BlockBreakDropdown 0\nset BlockTypeDropdown 1\n") + hit));
         foreach (string stage in s.Where(x => !x.Contains("\nat (")))
@@ -152,7 +144,7 @@ public class StagePlayTests
     {
         using var run = new PlayerRun();
         // The racket shrunk to nothing at the left wall: a ball falls out 6.2 s after the stage or its life starts.
-        string[] s = Shows(run.Play(Yes + In("") + "hold LeftArrow\nwait 2\nrelease LeftArrow\nmouse 0 360\nwait 4.45\nshow Ball\nshow HUD/BallHP\nshow HUD/Drop\n"
+        string[] s = Shows(run.Play(Accept + In("") + "hold LeftArrow\nwait 2\nrelease LeftArrow\nmouse 0 360\nwait 4.45\nshow Ball\nshow HUD/BallHP\nshow HUD/Drop\n"
             + "wait 4.5\nshow HUD/BallHP\nshow HUD/HpPanel/HpPanels\nwait 1.5\nshow Ball\n"
             + "wait 15\nshow HUD/BallHP\nshow HUD/HpPanel/HpPanels\nshow Buttons\nshow HeatMapCanvas\nkey RightArrow\nwait 0.5\nshow\n"));
         Lacks(s[0], "Ball material");
@@ -178,7 +170,7 @@ public class StagePlayTests
     public void ClearedStageLeadsToAFasterNextOne()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In(OneBlock) + "hold RightArrow\nwait 5\nshow Ball\nrelease RightArrow\nwait 5.8\nshow NextGameCanvas\n"
+        string[] s = Shows(run.Play(Accept + In(OneBlock) + "hold RightArrow\nwait 5\nshow Ball\nrelease RightArrow\nwait 5.8\nshow NextGameCanvas\n"
             + "wait 1.5\nshow NextGameCanvas\nshow Buttons\nclick Next\nwait 5\nshow Ball\nshow HUD\nkey T\nwait 1\nshow ConditionStage\n"));
         Lacks(s[1], "NextGameCanvas");  // the block breaks at about 10 s ...
         Has(s[2], "Text \"N E X T   G A M E\"");  // ... and 2 s later Next is offered
@@ -194,7 +186,7 @@ public class StagePlayTests
     public void PPausesSOpensSoundAndExitQuits()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In("") + "wait 5\nkey P\nshow PauseCanvas\nshow Ball\nwait 1\nshow Ball\nkey P\nwait 0.1\nshow PauseCanvas\nshow Ball\n"
+        string[] s = Shows(run.Play(Accept + In("") + "wait 5\nkey P\nshow PauseCanvas\nshow Ball\nwait 1\nshow Ball\nkey P\nwait 0.1\nshow PauseCanvas\nshow Ball\n"
             + "key S\nshow AudioSettingPanel\nshow Second Camera\nshow SetBGM\nkey S\nwait 0.1\nshow Buttons\nshow Second Camera\nshow SetBGM\nkey P\nclick Exit\nwait 1\nshow\n"));
         Lacks(s[0], "[canvas disabled]");
         Assert.Equal(s[1], s[2]);
@@ -215,7 +207,7 @@ public class StagePlayTests
     public void EscRAndTLeaveTheStage()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In("") + "wait 5\nkey Escape\nshow Ball\nwait 1\nshow Ball\nkey Escape\nwait 1\nshow MenuTab\n"
+        string[] s = Shows(run.Play(Accept + In("") + "wait 5\nkey Escape\nshow Ball\nwait 1\nshow Ball\nkey Escape\nwait 1\nshow MenuTab\n"
             + "click Start\nclick Condition\nwait 3\nkey R\nwait 0.3\nshow HUD/CountDown\nwait 0.4\nshow HUD/CountDown\nkey T\nwait 0.3\nshow Ball\nwait 0.4\nshow MenuTab\n"));
         Assert.Equal(s[0], s[1]);  // the first Esc pauses ...
         Assert.Single(Directory.GetFiles(run.PathOf("YOUR_RECORD"), "*.csv"));  // ... having recorded the gaze
@@ -231,7 +223,7 @@ public class StagePlayTests
     public void RAndTWriteAndPlotTheBallsPath()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Yes + In("") + "wait 6\nkey R\nshow Plot\nwait 0.3\nshow Plot\n"));
+        string[] s = Shows(run.Play(Accept + In("") + "wait 6\nkey R\nshow Plot\nwait 0.3\nshow Plot\n"));
         string[] rows = File.ReadAllLines(run.PathOf("BallPlotData.csv"));
         Lacks(s[0], "Plot material");
         Has(s[1], "Plot material(BallPlot");

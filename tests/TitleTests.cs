@@ -1,15 +1,10 @@
-using System;
-using System.Globalization;
 using System.IO;
 using Xunit;
+using static PlayerRun;
 
 public class TitleTests
 {
-    const string Yes = "wait 1\nclick Yes\n";
     const string Tinted = "image(none, RGBA(1.000, 0.996, 0.361, 1.000))";
-
-    static string Part(string shown, int i) => shown.Split(new[] { "\n[" }, StringSplitOptions.None)[i];
-    static float X(string part) => float.Parse(part.Substring(part.IndexOf("at (") + 4).Split(',')[0], CultureInfo.InvariantCulture);
 
     [Fact]
     public void BootLoadsTheTitleFullScreenWithTheCursorShown()
@@ -59,7 +54,7 @@ public class TitleTests
             Assert.Contains("at (9.0, 0.5, 0.0)", Part(shown, 4));
             Assert.Contains("at (9.5, 0.5, 0.5)", Part(shown, 5));        // dragged down from y 12
             Assert.Contains("\nTitleBlock3\n", run.Log.Replace("\r", ""));   // landed on the floor: kinematic, layer 0
-            float a = X(Part(shown, 6)), b = X(Part(shown, 7));
+            float a = At(Part(shown, 6))[0], b = At(Part(shown, 7))[0];
             Assert.NotEqual(a, b);
             Assert.InRange(a, -20, 20);
             Assert.InRange(b, -20, 20);
@@ -74,7 +69,7 @@ public class TitleTests
         {
             Directory.CreateDirectory(run.PathOf("SaveData"));
             File.WriteAllText(run.PathOf("SaveData/max_stage.txt"), "3");  // two stages cleared before
-            string shown = run.Play(Yes + "show ConditionStage\nshow UnlimitedBase(Clone)\nshow UnlimitedBase(Clone)#1\nshow TitleView0\nshow TitleView1\n"
+            string shown = run.Play(Accept + "show ConditionStage\nshow UnlimitedBase(Clone)\nshow UnlimitedBase(Clone)#1\nshow TitleView0\nshow TitleView1\n"
                 + "enter TitlePanel1\nwait 0.4\nshow TitleView0\nshow TitleView1\nenter TitlePanel0\nwait 0.4\nshow TitleView0\nset ConditionStage/Dropdown 0\n");
             Assert.Contains("dropdown=1 \"Stage 2\"", Part(shown, 0));
             Assert.Contains("StageRange \"1 ～ 3\"", Part(shown, 0));
@@ -100,7 +95,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "click Credits\nenter CreditScroll\nwait 1\nexit CreditScroll\nwait 0.5\nshow CreditCanvas\nclick Return\nshow CreditCanvas\n"
+            string shown = run.Play(Accept + "click Credits\nenter CreditScroll\nwait 1\nexit CreditScroll\nwait 0.5\nshow CreditCanvas\nclick Return\nshow CreditCanvas\n"
                 + "enter Start\nwait 2\nshow MenuGroup\nwait 1.1\nshow MenuGroup\nenter Adventure\nwait 1\nexit Adventure\nshow Adventure\nenter Adventure\nwait 2.2\nshow Chair(Clone)\n");
             Assert.DoesNotContain("[canvas disabled]", Part(shown, 0));
             Assert.Contains("scroll=0.8", Part(shown, 0));
@@ -121,7 +116,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "click SettingsTab\nclick Cancel\nclick OptionTab2\nshow MenuGroup\nshow SettingsGroup\nclick WidthPlus\nset BlockTypeDropdown 1\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick OptionTab2\nshow MenuGroup\nshow SettingsGroup\nclick WidthPlus\nset BlockTypeDropdown 1\n"
                 + "click OptionTab0\nclick ControlFieldOfView\nset Rapid 1\nclick Defaults\nclick Cancel\nshow WidthNum\nclick Defaults\nclick Confirm\nshow SettingsGroup\nshow WidthNum\nshow BlockTypeDropdown\n");
             Assert.DoesNotContain("MenuGroup", Part(shown, 0));
             Assert.Contains("OptionTab2 image(none, RGBA(0.000, 0.000, 0.000, 1.000))", Part(shown, 1));
@@ -132,7 +127,7 @@ public class TitleTests
             string reset = Part(shown, 3);
             Assert.Contains("ControlEye " + Tinted, reset);
             Assert.Contains("RacketImage image(Racket_Mouse", reset);
-            foreach (string on in new[] { "Rapid slider=0", "Gide slider=1", "text slider=1" }) Assert.Contains(on, reset);
+            Has(reset, "Rapid slider=0", "Gide slider=1", "text slider=1");
             Assert.DoesNotContain("DefaultsDialog", reset);
             Assert.Contains("WidthNum \"3\"", Part(shown, 4));
             Assert.Contains("dropdown=0 \"Cube\"", Part(shown, 5));
@@ -145,7 +140,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset Gide 1\nset text 1\nset BackgroundDropdown 1\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset Gide 1\nset text 1\nset BackgroundDropdown 1\n"
                 + "click OptionTab2\nclick WidthPlus\nclick HeightMinus\nset BlockTypeDropdown 1\nset BlockBreakDropdown 2\nshow TargetBlocks0\nshow RacketImage\n");
             Assert.Contains("TargetBlocks0 \"10\"", Part(shown, 0));
             Assert.Contains("RacketImage image(Racket_Step", Part(shown, 1));
@@ -155,9 +150,8 @@ public class TitleTests
             string game = Part(next, 0), block = Part(next, 1);
             Assert.Contains("ControlFieldOfView " + Tinted, game);
             Assert.Contains("RacketImage image(Racket_Step", game);
-            foreach (string on in new[] { "Rapid slider=1", "Gide slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))" })
-                Assert.Contains(on, game);
-            foreach (string s in new[] { "WidthNum \"5\"", "HeightNum \"2\"", "dropdown=1 \"Random presents\"", "dropdown=2 \"Cut in four\"" }) Assert.Contains(s, block);
+            Has(game, "Rapid slider=1", "Gide slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))");
+            Has(block, "WidthNum \"5\"", "HeightNum \"2\"", "dropdown=1 \"Random presents\"", "dropdown=2 \"Cut in four\"");
             Assert.Contains("Text \" Blocks : 10 / 10\"", Part(next, 2));
             Assert.Equal("", run.Errors);
         }
@@ -168,25 +162,21 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "click SettingsTab\nclick OptionTab1\nclick BallSizePlus\nset BallColorDropdown 2\nset trail 1\nset trail 0\nclick BallColorDropdown\nwait 0.1\nshow OptionPanel1\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick OptionTab1\nclick BallSizePlus\nset BallColorDropdown 2\nset trail 1\nset trail 0\nclick BallColorDropdown\nwait 0.1\nshow OptionPanel1\n"
                 + "click BallColorDropdown\nclick OptionTab3\nclick GazeTimePlus\nclick GazeWidthMinus\nset GazeColorDropdown 4\n");
             string ball = Part(shown, 0).Replace("\r", "");
             Assert.Contains("Swatch image(none, RGBA(0.000, 0.000, 1.000, 1.000))", ball);   // each item shows its colour
             Assert.Contains("Swatch image(none, RGBA(1.000, 0.000, 1.000, 1.000))", ball);
             string xml = run.Read("YOUR_RESOURCES/Settings/GeneralSetting.xml");
-            foreach (string s in new[] { "<GazeTraceTime>4<", "<GazeTraceWidth>4<", "<GazeTraceColor>4<" }) Assert.Contains(s, xml);
+            Has(xml, "<GazeTraceTime>4<", "<GazeTraceWidth>4<", "<GazeTraceColor>4<");
             Assert.Equal("", run.Errors);
 
             string next = run.Play("click SettingsTab\nclick OptionTab1\nshow OptionPanel1\nclick OptionTab3\nshow OptionPanel3\nclick MenuTab\nclick Start\nclick Condition\nwait 0.2\nshow Ball\n");
             ball = Part(next, 0).Replace("\r", "");
-            Assert.Contains("BallSizeText \"1.10x\"", ball);
-            Assert.Contains("dropdown=2 \"Blue\"", ball);
-            Assert.Contains("Caption Image image(ColorSwatch, RGBA(0.000, 0.000, 1.000, 1.000))", ball);
-            Assert.Contains("BallColorMark2 image(none, RGBA(0.000, 0.000, 1.000, 1.000))\n    Check image(", ball);
-            Assert.Contains("BallColorMark0 image(none, RGBA(1.000, 0.000, 0.000, 1.000))\n    Check\n", ball);
-            Assert.Contains("trail slider=0", ball);
-            Assert.Contains("TrailMark0 image(none, RGBA(1.000, 0.957, 0.361, 1.000))", ball);
-            foreach (string s in new[] { "GazeTimeText \"4s\"", "GazeWidthText \"4px\"", "dropdown=4 \"Green\"" }) Assert.Contains(s, Part(next, 1));
+            Has(ball, "BallSizeText \"1.10x\"", "dropdown=2 \"Blue\"", "Caption Image image(ColorSwatch, RGBA(0.000, 0.000, 1.000, 1.000))",
+                "BallColorMark2 image(none, RGBA(0.000, 0.000, 1.000, 1.000))\n    Check image(", "BallColorMark0 image(none, RGBA(1.000, 0.000, 0.000, 1.000))\n    Check\n",
+                "trail slider=0", "TrailMark0 image(none, RGBA(1.000, 0.957, 0.361, 1.000))");
+            Has(Part(next, 1), "GazeTimeText \"4s\"", "GazeWidthText \"4px\"", "dropdown=4 \"Green\"");
             Assert.Contains("scale (1.7, 1.5, 1.7)", Part(next, 2));
             Assert.Contains("Ball material(Ball, RGBA(0.000, 0.463, 1.000, 1.000))", Part(next, 2));
             Assert.Equal("", run.Errors);
@@ -198,7 +188,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "click SettingsTab\nclick OptionTab4\nclick BGMOn\nclick BGMOff\nshow OptionPanel4\nshow TitleBGM\nclick BGMOn\nshow BGMOn\nshow TitleBGM\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick OptionTab4\nclick BGMOn\nclick BGMOff\nshow OptionPanel4\nshow TitleBGM\nclick BGMOn\nshow BGMOn\nshow TitleBGM\n"
                 + "click BGMOff\nclick MenuTab\nclick Start\nclick Condition\nwait 5\nshow SetBGM\n");
             Assert.Contains("BGMOff image(none, RGBA(1.000, 0.957, 0.361, 1.000))", Part(shown, 0));
             Assert.Contains("BGMOn image(none, RGBA(1.000, 1.000, 1.000, 1.000))", Part(shown, 0));
@@ -217,7 +207,7 @@ public class TitleTests
         using (var run = new PlayerRun())
         {
             const string look = "show SettingsTab\nshow BlockBreakDropdown\nshow BallColorDropdown\nshow GazeColorDropdown\n";
-            string shown = run.Play(Yes + "show SettingsTab\nclick SettingsTab\nclick OptionTab2\nset BlockBreakDropdown 2\nset LanguageDropdown 1\n" + look + "set LanguageDropdown 0\n" + look + "set LanguageDropdown 1\n");
+            string shown = run.Play(Accept + "show SettingsTab\nclick SettingsTab\nclick OptionTab2\nset BlockBreakDropdown 2\nset LanguageDropdown 1\n" + look + "set LanguageDropdown 0\n" + look + "set LanguageDropdown 1\n");
             Assert.Contains("Label \"Option\"", Part(shown, 0));
             Assert.Contains("Label \"オプション\"", Part(shown, 1));
             Assert.Contains("dropdown=2 \"4分割\"", Part(shown, 2));
@@ -242,7 +232,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Yes + "show LangTitle0\nset LangageFileDropdown 1\nshow LangTitle0\nshow LangSetting30\nshow BallColorDropdown\nshow BlockTypeDropdown\n"
+            string shown = run.Play(Accept + "show LangTitle0\nset LangageFileDropdown 1\nshow LangTitle0\nshow LangSetting30\nshow BallColorDropdown\nshow BlockTypeDropdown\n"
                 + "set LangageFileDropdown 0\nshow LangTitle0\nshow BallColorDropdown\nset LangageFileDropdown 1\n");
             Assert.Contains("LangTitle0 \"Start\"", Part(shown, 0));
             Assert.Contains("LangTitle0 \"スタート\"", Part(shown, 1));

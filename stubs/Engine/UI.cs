@@ -127,7 +127,11 @@ namespace UnityEngine.UI
         public float value { get => m_Value; set { float v = Mathf.Clamp01(value); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); } }
     }
 
-    public class Dropdown : Selectable
+    public class Dropdown : DropdownBase<Text> { internal override void SetText(Text label, string text) => label.text = text; }
+
+    /// <summary>What Dropdown and TMP_Dropdown share (each gets its own OptionData and DropdownEvent, as in Unity),
+    /// with the open list: the template copied, with one copy of its item per option.</summary>
+    public abstract class DropdownBase<TLabel> : Selectable where TLabel : Component
     {
         public class OptionData
         {
@@ -141,15 +145,16 @@ namespace UnityEngine.UI
         public class DropdownEvent : UnityEvent<int> { }
 
         public RectTransform template { get; set; }
-        public Text captionText { get; set; }
+        public TLabel captionText { get; set; }
         public Image captionImage { get; set; }
-        public Text itemText { get; set; }
+        public TLabel itemText { get; set; }
         public Image itemImage { get; set; }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         List<OptionData> m_Options = new List<OptionData>();
         int m_Value;
         [NonSerialized] GameObject list;
 
+        internal abstract void SetText(TLabel label, string text);
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public int value { get => m_Value; set => Set(value, true); }
         public bool IsExpanded => list != null;
@@ -165,36 +170,27 @@ namespace UnityEngine.UI
         public void RefreshShownValue()
         {
             OptionData data = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)] : null;
-            if (captionText != null) captionText.text = data?.text ?? "";
-            DropdownList.ShowImage(captionImage, data?.image);
+            if (captionText != null) SetText(captionText, data?.text ?? "");
+            ShowImage(captionImage, data?.image);
         }
         public void AddOptions(List<OptionData> add) { options.AddRange(add); RefreshShownValue(); }
         public void AddOptions(List<string> add) => AddOptions(add.Select(s => new OptionData(s)).ToList());
         public void AddOptions(List<Sprite> add) => AddOptions(add.Select(s => new OptionData(s)).ToList());
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-        public void Show()
-        {
-            if (list == null) list = DropdownList.Build<Text>(this, template, itemText, itemImage, options.Select(o => (o.text, o.image)).ToList(), m_Value,
-                (label, s) => label.text = s, i => { value = i; Hide(); });
-        }
+        public void Show() { if (list == null) list = Build(); }
         public void Hide() { if (list != null) Object.DestroyImmediate(list); list = null; }
-    }
 
-    /// <summary>The open list shared by Dropdown and TMP_Dropdown: the template copied, with one copy of its item per option.</summary>
-    internal static class DropdownList
-    {
-        internal static void ShowImage(Image image, Sprite sprite)
+        static void ShowImage(Image image, Sprite sprite)
         {
             if (image == null) return;
             image.sprite = sprite;
             image.enabled = sprite != null;
         }
 
-        internal static GameObject Build<TLabel>(Selectable owner, RectTransform template, Component itemText, Component itemImage,
-            List<(string text, Sprite image)> options, int value, Action<TLabel, string> setLabel, Action<int> pick) where TLabel : Component
+        GameObject Build()
         {
-            if (template == null || !owner.isActiveAndEnabled || !owner.interactable) return null;
-            GameObject list = Object.Instantiate(template.gameObject, owner.transform);
+            if (template == null || !isActiveAndEnabled || !interactable) return null;
+            GameObject list = Object.Instantiate(template.gameObject, transform);
             list.name = "Dropdown List";
             Toggle proto = list.GetComponentsInChildren<Toggle>(true).FirstOrDefault(t => t.gameObject != list);
             if (proto == null) { Debug.LogError("The dropdown template is not valid. The template must have a child GameObject with a Toggle component serving as the item."); Object.DestroyImmediate(list); return null; }
@@ -204,12 +200,12 @@ namespace UnityEngine.UI
                 GameObject item = Object.Instantiate(proto.gameObject, proto.transform.parent);
                 item.name = "Item " + i + (options[i].text != null ? ": " + options[i].text : "");
                 TLabel label = Named<TLabel>(item, labelName);
-                if (label != null) setLabel(label, options[i].text ?? "");
+                if (label != null) SetText(label, options[i].text ?? "");
                 ShowImage(Named<Image>(item, imageName), options[i].image);
                 var toggle = item.GetComponent<Toggle>();
-                toggle.SetIsOnWithoutNotify(i == value);
+                toggle.SetIsOnWithoutNotify(i == m_Value);
                 int index = i;
-                toggle.onValueChanged.AddListener(on => pick(index));
+                toggle.onValueChanged.AddListener(on => { value = index; Hide(); });
             }
             Object.DestroyImmediate(proto.gameObject);
             list.SetActive(true);
