@@ -233,7 +233,7 @@ public class BlockNumber : Option
         sw.Close();
         StartCoroutine(Conect());
         first();
-        SceneManager.LoadScene("clear");
+        StartCoroutine(Delay4());
         Exe_Awake.Cursor_flag = true;
     }
     IEnumerator Conect()
@@ -356,6 +356,12 @@ public class BlockNumber : Option
     {
         yield return new WaitForSecondsRealtime(0.5f);
         Application.Quit();
+    }
+
+    IEnumerator Delay4()
+    {
+        yield return new WaitForFixedUpdate();
+        SceneManager.LoadScene("clear");
     }
 
 }

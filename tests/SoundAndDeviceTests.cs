@@ -98,7 +98,7 @@ public class SoundAndDeviceTests
     {
         using (var run = new PlayerRun())
         {
-            string[] s = Shows(run.Play(Accept + "key C\nshow Capture\nwait 0.3\nshow Capture\n"
+            string[] s = Shows(run.Play(Accept + "key C\nwait 0.1\nshow Capture\nwait 0.3\nshow Capture\n"
                 + "click Start\nclick Condition\nwait 1\nkey Escape\nkey Escape\nwait 1\nshow\n", "Title"));
             Assert.Contains("Capture ♪camera_shutter", s[0]);
             Assert.Contains("Shutter image(", s[0]);

@@ -163,6 +163,7 @@ public class StagePlayTests
         Assert.Equal("0", saved[0].Trim('\uFEFF'));
         Assert.Matches(@"^ \d\d/\d\d \d\d:\d\d$", saved[1]);
         Has(run.Log, "DataUp");
+        Assert.True(File.Exists(run.PathOf("BallPlotData.csv")));  // the ball's path, as T and R write it
         Assert.Equal("", run.Errors);
     }
 

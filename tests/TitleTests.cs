@@ -19,6 +19,29 @@ public class TitleTests
         }
     }
 
+    // Nothing in the game calls Translation_Dropdown yet: the test calls it as a language switch would, on Localize's table.
+    [Fact]
+    public void TranslationDropdownRebuildsItsOptionsInALanguageKeepingTheChoice()
+    {
+        Localize.Key_English = "English";
+        Localize.Key_Japanese = "Japanese";
+        Localize._localizeData["Ball_Red"] = new System.Collections.Generic.Dictionary<string, string> { ["English"] = "Red", ["Japanese"] = "赤" };
+        Localize._localizeData["Ball_Blue"] = new System.Collections.Generic.Dictionary<string, string> { ["English"] = "Blue", ["Japanese"] = "青" };
+        var go = new UnityEngine.GameObject("Dropdown");
+        var dropdown = go.AddComponent<TMPro.TMP_Dropdown>();
+        var translation = go.AddComponent<Translation_Dropdown>();
+        typeof(Translation_Dropdown).GetField("Keys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(translation, new[] { "Ball_Red", "Ball_Blue" });
+        translation.Set_Dropdown(Langage.English);
+        dropdown.value = 1;
+        translation.Set_Dropdown(Langage.Japanese);
+        Assert.Equal(new[] { "赤", "青" }, dropdown.options.ConvertAll(o => o.text));
+        Assert.Equal(1, dropdown.value);
+        UnityEngine.Object.Destroy(go);
+        UnityEngine.Host.Frame();
+        Localize._localizeData.Clear();
+    }
+
     // The title animation (the host's part, not in the scripts) hides the Sphere; this test does that part itself.
     [Fact]
     public void LetterOBecomesAPlainOOnceTheSphereIsGone()

@@ -134,6 +134,7 @@ namespace UnityEngine
         /// <summary>Runs one frame of 0.02 s.</summary>
         public static void Frame()
         {
+            Time.frameCount++;
             for (int guard = 0; pendingStart.Count > 0 && guard < 100; guard++)
             {
                 var starting = pendingStart.ToList();
@@ -156,7 +157,6 @@ namespace UnityEngine
             }
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;
-            Time.frameCount++;
             foreach (MonoBehaviour mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
             MainThread.Run();
             RunTimers();
@@ -292,7 +292,8 @@ namespace UnityEngine
         internal bool done;
         internal string method;
         object waitingOn;
-        float resumeAt;
+        float resumeAt, fixedAtYield;
+        int frameAtYield;
 
         internal Coroutine(IEnumerator routine)
         {
@@ -310,8 +311,8 @@ namespace UnityEngine
                 case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt - 1e-5f;
                 case Coroutine c: return !endOfFrame && c.done;
                 case IEnumerator custom when !(custom is Coroutine): return !endOfFrame && (custom is CustomYieldInstruction y ? !y.keepWaiting : true);
-                case WWW w: return !endOfFrame;
-                default: return !endOfFrame;
+                case WaitForFixedUpdate _: return !endOfFrame && Time.fixedTime > fixedAtYield;
+                default: return !endOfFrame && Time.frameCount > frameAtYield;
             }
         }
 
@@ -326,6 +327,8 @@ namespace UnityEngine
                 if (!more) { stack.Pop(); continue; }
                 object y = top.Current;
                 waitingOn = y;
+                frameAtYield = Time.frameCount;
+                fixedAtYield = Time.fixedTime;
                 if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
                 else if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 else if (y is WWW www) www.Complete();
