@@ -207,7 +207,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void BgmOffStopsTheTitleMusicAndKeepsPlaySilentAndOnPlaysIt()
+    public void BgmOffStopsTheTitleMusicAndKeepsPlaySilentAndOnPlaysItAndIsKept()
     {
         using (var run = new PlayerRun())
         {
@@ -220,6 +220,11 @@ public class TitleTests
             Assert.Contains("TitleBGM ♪Title_BGM", Part(shown, 3));
             Assert.StartsWith("block]", Part(shown, 4));
             Assert.DoesNotContain("♪", Part(shown, 4));
+            Assert.Equal("", run.Errors);
+
+            shown = run.Play(Accept + "click SettingsTab\nclick OptionTab4\nshow BGMOff\nclick MenuTab\nclick Start\nclick Condition\nwait 5\nshow SetBGM\n");
+            Assert.Contains("BGMOff image(none, RGBA(1.000, 0.957, 0.361, 1.000))", Shows(shown)[0]);  // kept for the next run
+            Assert.DoesNotContain("♪", Shows(shown)[1]);
             Assert.Equal("", run.Errors);
         }
     }
