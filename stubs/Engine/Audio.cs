@@ -131,11 +131,6 @@ namespace UnityEngine.Audio
             exposedValues[name] = value;
             return true;
         }
-        public bool GetFloat(string name, out float value)
-        {
-            value = 0f;
-            return name != null && exposedValues.TryGetValue(name, out value);
-        }
     }
 }
 

@@ -40,11 +40,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
@@ -72,7 +68,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -89,7 +84,6 @@ namespace UnityEngine
         public Scene scene { get => transform.parent != null ? transform.root.gameObject.sceneField : sceneField; internal set => sceneField = value; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -98,7 +92,6 @@ namespace UnityEngine
             if (value) Host.OnActivated(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
         internal void SetActiveQuiet(bool value) => active = value;
 
         internal void Attach(Component c)
@@ -127,7 +120,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -142,8 +134,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default(T);
         }
-
-        public void SendMessage(string method, object value = null) { foreach (var c in components.OfType<MonoBehaviour>().ToArray()) Host.Call(c, method, value); }
 
         public static GameObject Find(string name)
         {
@@ -165,9 +155,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -176,16 +163,11 @@ namespace UnityEngine
         public GameObject gameObject => gameObjectField;
         public Transform transform => gameObjectField.transform;
         public new string name { get => gameObjectField.name; set => gameObjectField.name = value; }
-        public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
-        public bool CompareTag(string t) => gameObjectField.tag == t;
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
-        public Component GetComponent(string type) => gameObjectField.GetComponent(type);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
-        public void SendMessage(string method, object value = null) => gameObjectField.SendMessage(method, value);
         public override string ToString() => (gameObjectField != null ? gameObjectField.name : "") + " (" + GetType().Name + ")";
     }
 
@@ -203,25 +185,14 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool awoken, started;
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName, object value = null) => Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, value));
-        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.Holds(routine));
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.method == methodName);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Host.AddTimer(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddTimer(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelTimers(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelTimers(this, methodName);
-        public bool IsInvoking(string methodName) => Host.HasTimer(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class Transform : Component, IEnumerable
@@ -241,7 +212,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -262,13 +232,8 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentField != null ? parentField.children.IndexOf(this) : 0;
         public void SetAsFirstSibling() { if (parentField == null) return; parentField.children.Remove(this); parentField.children.Insert(0, this); }
-        public void SetAsLastSibling() { if (parentField == null) return; parentField.children.Remove(this); parentField.children.Add(this); }
-        public void SetSiblingIndex(int i) { if (parentField == null) return; parentField.children.Remove(this); parentField.children.Insert(Math.Min(i, parentField.children.Count), this); }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
 
         public Transform Find(string path)
         {
@@ -280,7 +245,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
 
         /// <summary>Depth-first walk; the visitor returns false to skip an object's children.</summary>
         internal void Walk(Func<Transform, bool> visit)
@@ -305,45 +269,19 @@ namespace UnityEngine
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value, Vector3.up); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 local = Quaternion.Inverse(rotation) * (p - position);
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
-
-        public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
-        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
-        public void Rotate(Vector3 euler, Space space)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (space == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, Vector3.up); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
-
-    public enum Space { World, Self }
 }

@@ -23,18 +23,13 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true, freezeRotation;
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => velocity += Change(f, mode);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
         {
             angularVelocity += Change(t, mode);
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
         }
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * t, mode);
         public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddRelativeTorque(new Vector3(x, y, z), mode);
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
 
         Vector3 Change(Vector3 f, ForceMode mode)
         {
@@ -52,7 +47,6 @@ namespace UnityEngine
     {
         public bool enabled = true, isTrigger;
         public PhysicMaterial sharedMaterial;
-        public PhysicMaterial material { get => sharedMaterial ?? (sharedMaterial = new PhysicMaterial()); set => sharedMaterial = value; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
         public Bounds bounds
@@ -70,7 +64,6 @@ namespace UnityEngine
                 return new Bounds(transform.TransformPoint(local.center), extents * 2);
             }
         }
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
         static float Snap(float v) => Mathf.Abs(v) < 1e-5f ? 0 : Mathf.Abs(Mathf.Abs(v) - 1) < 1e-5f ? Mathf.Sign(v) : v;
     }
     public class BoxCollider : Collider
@@ -102,7 +95,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
     }
@@ -111,12 +103,8 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
         public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
         public IEnumerator GetEnumerator() => contacts.GetEnumerator();
     }
 
@@ -224,7 +212,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         public int value;
-        public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 }

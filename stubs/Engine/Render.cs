@@ -23,9 +23,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => props["_Color"] = value; }
         public Texture mainTexture { get => props.TryGetValue("_MainTex", out object t) ? (Texture)t : null; set => props["_MainTex"] = value; }
         public Color GetColor(string p) => props.TryGetValue(p, out object c) ? (Color)c : Color.white;
-        public void SetColor(string p, Color c) => props[p] = c;
         public bool HasProperty(string p) => props.ContainsKey(p) || p == "_Color" || p == "_MainTex";
-        public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
         public void SetFloat(string p, float v) => props[p] = v;
         public void SetFloat(int id, float v) => props[Shader.NameOf(id)] = v;
         public float GetFloat(string p) => props.TryGetValue(p, out object v) ? (float)v : 0f;
@@ -33,19 +31,16 @@ namespace UnityEngine
         public void SetTextureScale(string p, Vector2 v) => props[p + "_ST.scale"] = v;
         public Vector2 GetTextureScale(string p) => props.TryGetValue(p + "_ST.scale", out object v) ? (Vector2)v : Vector2.one;
         public void SetTextureOffset(string p, Vector2 v) => props[p + "_ST.offset"] = v;
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
     }
 
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>A texture held as pixels, rows from the bottom up as Unity keeps them.</summary>
@@ -60,10 +55,7 @@ namespace UnityEngine
         }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) { if (colors.Length != pixels.Length) throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of the texture"); pixels = (Color[])colors.Clone(); }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         public bool LoadImage(byte[] data)
         {
@@ -84,23 +76,6 @@ namespace UnityEngine
             }
             catch (ArgumentException) { return false; }
         }
-
-        public byte[] EncodeToPNG()
-        {
-            using (var bmp = new System.Drawing.Bitmap(width, height))
-            {
-                for (int y = 0; y < height; y++)
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[y * width + x];
-                        bmp.SetPixel(x, height - 1 - y, System.Drawing.Color.FromArgb(To255(c.a), To255(c.r), To255(c.g), To255(c.b)));
-                    }
-                var ms = new MemoryStream();
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                return ms.ToArray();
-            }
-        }
-        static int To255(float v) => Mathf.Clamp(Mathf.RoundToInt(v * 255), 0, 255);
     }
 
     public class Sprite : Object
@@ -109,7 +84,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
     public static class ScreenCapture
@@ -151,11 +125,8 @@ namespace UnityEngine
             get { if (sharedMaterials.Length == 0) sharedMaterials = new[] { new Material((Shader)null) { name = "Default-Material" } }; return sharedMaterials[0]; }
             set { if (sharedMaterials.Length == 0) sharedMaterials = new[] { value }; else sharedMaterials[0] = value; }
         }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
@@ -165,21 +136,9 @@ namespace UnityEngine
     {
         public float time = 5, startWidth = 1, endWidth = 1;
         public Color startColor = Color.white, endColor = Color.white;
-        public void Clear() { }
-    }
-    public class LineRenderer : Renderer
-    {
-        public Vector3[] points = new Vector3[0];
-        public float startWidth = 1, endWidth = 1;
-        public Color startColor = Color.white, endColor = Color.white;
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-        public void SetPosition(int index, Vector3 p) => points[index] = p;
     }
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class Light : Behaviour
@@ -190,10 +149,6 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public bool Play() => isPlaying = true;
-        public bool Play(string name) => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public struct Keyframe
@@ -207,7 +162,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
-        public int length => keys.Length;
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;

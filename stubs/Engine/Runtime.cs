@@ -31,8 +31,6 @@ namespace UnityEngine
         public const float FrameTime = 0.02f;
 
         public static void RegisterScene(string name, int buildIndex, Action build) => scenes[name] = (buildIndex, build);
-        internal static string SceneName(int index) => scenes.First(s => s.Value.index == index).Key;
-        internal static int SceneIndex(string name) => scenes.TryGetValue(name, out var s) ? s.index : -1;
         internal static void RequestLoad(string name)
         {
             if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"); return; }
@@ -111,8 +109,6 @@ namespace UnityEngine
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
             return methods[(type, name)] = m;
         }
-
-        internal static bool Has(MonoBehaviour mb, string name) => Find(mb.GetType(), name) != null;
 
         /// <summary>Calls a message by name as the engine does, logging what it throws.</summary>
         public static object Call(MonoBehaviour mb, string name, object arg = null)
@@ -205,11 +201,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && which(c.routine)).ToList()) { c.routine.done = true; coroutines.Remove(c); }
-        }
-
         static void RunCoroutines(bool endOfFrame)
         {
             foreach (var (owner, co) in coroutines.ToList())
@@ -238,8 +229,6 @@ namespace UnityEngine
         // ---- Invoke ----
         class Timer { public MonoBehaviour owner; public string method; public float due, repeat; }
         internal static void AddTimer(MonoBehaviour owner, string method, float time, float repeat) => timers.Add(new Timer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-        internal static void CancelTimers(MonoBehaviour owner, string method) => timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
-        internal static bool HasTimer(MonoBehaviour owner, string method) => timers.Any(t => t.owner == (object)owner && t.method == method);
         static void RunTimers()
         {
             foreach (Timer t in timers.OrderBy(t => t.due).ToList())
@@ -273,18 +262,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -301,7 +278,6 @@ namespace UnityEngine
             stack.Push(routine);
             method = routine.GetType().Name.Split('<', '>').ElementAtOrDefault(1);
         }
-        internal bool Holds(IEnumerator routine) => stack.Contains(routine);
 
         internal bool Ready(bool endOfFrame)
         {
@@ -346,8 +322,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; } = 0.02f;
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         internal static bool inFixedStep;
@@ -361,20 +335,15 @@ namespace UnityEngine.SceneManagement
         public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool IsValid() => name != null;
         public static bool operator ==(Scene a, Scene b) => a.name == b.name && a.buildIndex == b.buildIndex;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
         public override bool Equals(object o) => o is Scene s && s == this;
         public override int GetHashCode() => (name ?? "").GetHashCode();
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Host.RequestLoad(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Host.RequestLoad(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => Host.RequestLoad(Host.SceneName(sceneBuildIndex));
         public static Scene GetActiveScene() => Host.ActiveScene;
     }
 }

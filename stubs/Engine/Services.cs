@@ -26,16 +26,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
         public static bool GetKeyDown(KeyCode key) => down.Contains(key.ToString());
         public static bool GetKeyUp(KeyCode key) => up.Contains(key.ToString());
-        public static bool GetKey(string key) => held.Contains(key);
-        public static bool GetKeyDown(string key) => down.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains("Mouse" + button);
         public static bool GetMouseButtonDown(int button) => down.Contains("Mouse" + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains("Mouse" + button);
-        public static bool GetButton(string name) => held.Contains(name);
         public static bool GetButtonDown(string name) => down.Contains(name);
-        public static bool GetButtonUp(string name) => up.Contains(name);
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static float GetAxis(string axis)
         {
             switch (axis)
@@ -46,7 +38,6 @@ namespace UnityEngine
                 default: return held.Contains(axis) ? 1 : 0;
             }
         }
-        public static float GetAxisRaw(string axis) => GetAxis(axis);
     }
 
     public enum KeyCode
@@ -65,8 +56,6 @@ namespace UnityEngine
         public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-
     public static class Screen
     {
         // A full-screen or resolution switch happens when the frame ends (Host.Frame calls EndFrame), as in the player.
@@ -76,14 +65,9 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get => full; set => pendingFull = value; }
-        public static FullScreenMode fullScreenMode { get => fullScreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; set => fullScreen = value != FullScreenMode.Windowed; }
         /// <summary>In a window, the desktop's resolution; in full screen, the game's.</summary>
         public static Resolution currentResolution => full ? new Resolution { width = width, height = height, refreshRate = 60 } : new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-        public static float dpi => 96;
         public static void SetResolution(int w, int h, bool full) { pendingSize = (w, h); fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) => SetResolution(w, h, full);
-        public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
         internal static void EndFrame()
         {
             if (pendingSize is (int w, int h)) { width = w; height = h; pendingSize = null; }
@@ -91,15 +75,12 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
-    public enum SystemLanguage { English, Japanese, Unknown }
 
     public static class Application
     {
@@ -108,12 +89,6 @@ namespace UnityEngine
         public static string persistentDataPath => Path.Combine(Directory.GetCurrentDirectory(), "SaveData");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string productName => "Breaking Blocks";
-        public static int targetFrameRate { get; set; } = 50;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static void Quit() { Debug.Log("Application.Quit"); Host.Quit(); }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
@@ -126,10 +101,8 @@ namespace UnityEngine
         public static string graphicsDeviceName => "Null Device";
         public static GraphicsDeviceType graphicsDeviceType => GraphicsDeviceType.Null;
         public static int systemMemorySize => 1024;
-        public static string deviceUniqueIdentifier => Environment.MachineName;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
     public static class Debug
     {
         static readonly object gate = new object();
@@ -143,15 +116,9 @@ namespace UnityEngine
             Logged?.Invoke(line);
         }
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", message);
         public static void LogError(object message) => Write("Error", message);
-        public static void LogError(object message, Object context) => Write("Error", message);
         public static void LogException(Exception e) => Write("Exception", e);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
     }
 
     public static class Resources
@@ -160,8 +127,6 @@ namespace UnityEngine
         /// <summary>The host registers an asset under its Resources path.</summary>
         public static void Register(string path, Object asset) => assets[path] = asset;
         public static Object Load(string path) => assets.TryGetValue(path, out Object o) ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T ?? (Load(path) is GameObject g ? g.GetComponent<T>() : null);
-        public static Object Load(string path, Type type) => Load(path);
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
@@ -174,22 +139,13 @@ namespace UnityEngine
             all.AddRange(assets.Values.Where(a => type.IsInstanceOfType(a) && !all.Contains(a)));
             return all.ToArray();
         }
-        public static void UnloadUnusedAssets() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 
     /// <summary>Instantiate: copies a hierarchy, its components' serialized fields, references inside the copy pointing into the copy.</summary>
     static class Cloner

@@ -16,21 +16,18 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> calls = new List<Delegate>();
         internal void Add(Delegate call) { if (call != null) calls.Add(call); }
-        public void RemoveAllListeners() => calls.Clear();
         public object Clone() { var copy = (UnityEventBase)MemberwiseClone(); copy.calls = new List<Delegate>(calls); return copy; }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }
@@ -72,8 +69,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
     public class Button : Selectable
@@ -102,11 +97,6 @@ namespace UnityEngine.UI
         public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value, true); } } }
         public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value, true); } } }
         public float value { get => m_Value; set => Set(value, true); }
-        public float normalizedValue
-        {
-            get => maxValue == minValue ? 0 : Mathf.Clamp01((value - minValue) / (maxValue - minValue));
-            set => this.value = minValue + (maxValue - minValue) * Mathf.Clamp01(value);
-        }
         public void SetValueWithoutNotify(float input) => Set(input, false);
         void Set(float input, bool notify)
         {
@@ -123,7 +113,6 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
         float m_Value, m_Size = 0.2f;
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
         public float value { get => m_Value; set { float v = Mathf.Clamp01(value); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); } }
     }
 
@@ -137,9 +126,7 @@ namespace UnityEngine.UI
         {
             public string text { get; set; }
             public Sprite image { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
             public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
         public class DropdownEvent : UnityEvent<int> { }
@@ -158,7 +145,6 @@ namespace UnityEngine.UI
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public int value { get => m_Value; set => Set(value, true); }
         public bool IsExpanded => list != null;
-        public void SetValueWithoutNotify(int input) => Set(input, false);
         void Set(int input, bool notify)
         {
             int v = Mathf.Clamp(input, 0, Math.Max(options.Count - 1, 0));
@@ -175,7 +161,6 @@ namespace UnityEngine.UI
         }
         public void AddOptions(List<OptionData> add) { options.AddRange(add); RefreshShownValue(); }
         public void AddOptions(List<string> add) => AddOptions(add.Select(s => new OptionData(s)).ToList());
-        public void AddOptions(List<Sprite> add) => AddOptions(add.Select(s => new OptionData(s)).ToList());
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void Show() { if (list == null) list = Build(); }
         public void Hide() { if (list != null) Object.DestroyImmediate(list); list = null; }

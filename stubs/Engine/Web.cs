@@ -29,19 +29,7 @@ namespace UnityEngine
         public WWW(string url) { address = url ?? ""; }
         public WWW(string url, WWWForm form) { address = url ?? ""; this.form = form; }
 
-        public bool isDone => done;
         public override bool keepWaiting => !done;
-        public byte[] bytes { get { Complete(); return data; } }
-        public string error { get { Complete(); return failure; } }
-        public string text
-        {
-            get
-            {
-                Complete();
-                int bom = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, bom, data.Length - bom);
-            }
-        }
 
         public AudioClip GetAudioClip(bool threeD, bool stream)
         {
