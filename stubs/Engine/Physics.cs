@@ -138,21 +138,22 @@ namespace UnityEngine
                     if (!r.freezeRotation && r.angularVelocity != Vector3.zero)
                         r.transform.rotation = Quaternion.AngleAxis(r.angularVelocity.magnitude * dt / steps * Mathf.Rad2Deg, r.angularVelocity.normalized) * r.transform.rotation;
                 }
-                Resolve(colliders, s == steps - 1);
+                Resolve(colliders);
             }
         }
 
-        static void Resolve(List<Collider> colliders, bool lastStep)
+        static void Resolve(List<Collider> colliders)
         {
             var now = new HashSet<(Collider, Collider)>();
             var events = new List<(Collider, Collider, Vector3, Vector3)>();
             var boxes = colliders.Where(Live).ToDictionary(c => c, c => c.bounds);
-            foreach (Collider a in boxes.Keys.Where(c => Mover(c) != null).ToList())
-                foreach (Collider b in boxes.Keys.ToList())
+            var all = boxes.Keys.ToList();
+            foreach (Collider a in all.Where(c => Mover(c) != null))
+                foreach (Collider b in all)
                 {
                     if (a == b || a.attachedRigidbody == b.attachedRigidbody && b.attachedRigidbody != null) continue;
                     if (now.Contains((b, a))) continue;
-                    Bounds ba = a.bounds, bb = boxes[b];
+                    Bounds ba = boxes[a], bb = boxes[b];
                     Vector3 d1 = bb.max - ba.min, d2 = ba.max - bb.min;
                     float ox = Mathf.Min(d1.x, d2.x), oy = Mathf.Min(d1.y, d2.y), oz = Mathf.Min(d1.z, d2.z);
                     if (ox < -Skin || oy < -Skin || oz < -Skin) continue;
@@ -166,6 +167,7 @@ namespace UnityEngine
                         Vector3 push = Vector3.zero;
                         push[axis] = dir * (axis == 0 ? ox : axis == 1 ? oy : oz);
                         r.transform.position += push;
+                        boxes[a] = a.bounds;
                         if (r.velocity[axis] * dir < 0)
                         {
                             float bounce = Mathf.Max(a.sharedMaterial?.bounciness ?? 0, b.sharedMaterial?.bounciness ?? 0);
@@ -175,7 +177,7 @@ namespace UnityEngine
                         }
                     }
                     if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
-                        events.Add((a, b, b.bounds.ClosestPoint(a.bounds.center), before - (b.attachedRigidbody?.velocity ?? Vector3.zero)));
+                        events.Add((a, b, bb.ClosestPoint(boxes[a].center), before - (b.attachedRigidbody?.velocity ?? Vector3.zero)));
                 }
             foreach (var pair in touching.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList())
             {
