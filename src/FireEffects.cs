@@ -27,7 +27,7 @@ public class FireEffects : MonoBehaviour
     {
         vec = rb.velocity;
         vel = new Vector2(vec.x, vec.z);
-        rot = Mathf.Atan2(vel.y, vel.x);
+        rot = Mathf.Atan2(vel.x, vel.y);
         
         Rad = rot * (180 / Mathf.PI);
         

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class Image_Rotation : MonoBehaviour
 {
@@ -15,9 +16,9 @@ public class Image_Rotation : MonoBehaviour
 
     private static void Rotation_image(float rad)//0.05
     {   
-        if(!image_rt.gameObject.activeSelf)
+        if(!image_rt.GetComponent<Image>().enabled)
         {
-            image_rt.gameObject.SetActive(true);
+            image_rt.GetComponent<Image>().enabled = true;
         }
         rotate = rotate - rad;//何度回転させるか（1Frame回転させるのは0.05ぐらいが適切）
         image_rt.localRotation = Quaternion.EulerAngles(image_rt.localRotation.x,image_rt.localRotation.y,rotate);
@@ -32,9 +33,9 @@ public class Image_Rotation : MonoBehaviour
         }
         else
         {
-            if(image_rt.gameObject.activeSelf)
+            if(image_rt.GetComponent<Image>().enabled)
             {
-                image_rt.gameObject.SetActive(false);
+                image_rt.GetComponent<Image>().enabled = false;
             }
         }
     }

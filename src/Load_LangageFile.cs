@@ -49,8 +49,6 @@ public class Load_LangageFile : MonoBehaviour
 
     private Option option;
 
-    private static Langage langage=Langage.English;
-
     public static Langage Langage {
         get { return Localize.langage; }
         set { 
@@ -151,7 +149,7 @@ public class Load_LangageFile : MonoBehaviour
     public void Swith_Langage()
     {
 
-        Langage=(Langage)(1-(int)Langage);
+        Langage=(Langage)langage_Dropdown.value;
         Set_Langage(Langage,Texts_TitleScene,list_TitleScene);
         Set_Langage(Langage,Texts_Setting,list_Setting);
         option.BlockSomething_Reset();

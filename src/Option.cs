@@ -942,6 +942,7 @@ public class Option : MonoBehaviour
         gazeTraceColor_Dropdown.value = int.Parse(SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceColor));
         gazeTraceColor_Dropdown.captionImage.color = color[gazeTraceColor_Dropdown.value];
 
+        GazeTrace_Flag = gazeTraceEnable_Slider.value != 0f;
         GazeTrace_Time = gazeTraceTime_Slider.value;
         GazeTrace_Width = gazeTraceWidth_Slider.value;
     }

@@ -106,9 +106,13 @@ public class GazeTests
             Assert.Equal("", run.Errors);
             Assert.Contains("<GazeTraceEnable>1</GazeTraceEnable>", run.Read("YOUR_RESOURCES/Settings/GeneralSetting.xml"));
 
-            string next = run.Play(GazeTab + "show gazeTraceEnable_Key\nclick MenuTab\nclick Start\nclick Condition\nwait 1\nmouse 100 100\nwait 0.05\nshow GazeTraceCanvas\n");
+            const string play = "click MenuTab\nclick Start\nclick Condition\nwait 1\nmouse 100 100\nwait 0.05\nshow GazeTraceCanvas\n";
+            string next = run.Play(GazeTab + "show gazeTraceEnable_Key\nshow GazeTimeText\n" + play + "key G\nkey T\nwait 1\n" + GazeTab + "show gazeTraceEnable_Key\nmouse 300 100\n" + play);
             Assert.Contains("gazeTraceEnable_Key slider=1", Part(next, 0));
-            Assert.Contains("  0" + green, Part(next, 1));                 // on from the start
+            Assert.Contains("GazeTimeText \"1s\"", Part(next, 1));          // the saved start value's text
+            Assert.Contains("  0" + green, Part(next, 2));                 // on from the start
+            Assert.Contains("gazeTraceEnable_Key slider=0", Part(next, 3)); // G turned it off ...
+            Assert.DoesNotContain(green, Part(next, 4));                   // ... for the next game too
             Assert.Equal("", run.Errors);
         }
     }

@@ -139,10 +139,11 @@ public class SoundAndDeviceTests
         using (var run = new PlayerRun())
         {
             int seconds = 2 * SerialPort.GetPortNames().Length + 1;
-            string[] s = Shows(run.Play(Accept + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
+            string[] s = Shows(run.Play(Accept + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nshow Spinner\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
             Assert.Contains("VibeVersion \"None\"", s[0]);
             if (seconds > 1) Assert.DoesNotContain("VibeVersion \"None\"", s[1]);   // still searching the ports
-            Assert.Contains("VibeVersion \"None\"", s[2]);
+            if (seconds > 1) Assert.Contains("Spinner image(", s[2]);                  // with the spinner shown again
+            Assert.Contains("VibeVersion \"None\"", s[3]);
             Assert.Equal("", run.Errors);
         }
     }

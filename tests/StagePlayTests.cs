@@ -90,6 +90,28 @@ public class StagePlayTests
         Assert.Equal("", run.Errors);
     }
 
+    // The ball's heading is random in play, so this test sets two headings itself.
+    [Fact]
+    public void FireEffectPointsAgainstTheBallsHeading()
+    {
+        var ballGo = new UnityEngine.GameObject("Ball");
+        var body = ballGo.AddComponent<UnityEngine.Rigidbody>();
+        body.useGravity = false;
+        var fire = new UnityEngine.GameObject("FireEffect");
+        fire.transform.SetParent(ballGo.transform, false);
+        fire.SetActive(false);  // Awake once Ball is set, as in a loaded scene
+        fire.AddComponent<FireEffects>().Ball = ballGo;
+        fire.SetActive(true);
+        foreach (var heading in new[] { new UnityEngine.Vector3(3, 0, 4), new UnityEngine.Vector3(-4, 0, 1) })
+        {
+            body.velocity = heading;
+            UnityEngine.Host.Frame();
+            Assert.Equal((-heading.normalized).ToString(), fire.transform.forward.ToString());
+        }
+        UnityEngine.Object.Destroy(ballGo);
+        UnityEngine.Host.Frame();
+    }
+
     [Fact]
     public void OneSwitchStepsOrSweeps()
     {

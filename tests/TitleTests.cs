@@ -261,7 +261,7 @@ public class TitleTests
         using (var run = new PlayerRun())
         {
             string shown = run.Play(Accept + "show LangTitle0\nset LangageFileDropdown 1\nshow LangTitle0\nshow LangSetting30\nshow BallColorDropdown\nshow BlockTypeDropdown\n"
-                + "set LangageFileDropdown 0\nshow LangTitle0\nshow BallColorDropdown\nset LangageFileDropdown 1\n");
+                + "set LangageFileDropdown 0\nshow LangTitle0\nshow BallColorDropdown\nset LanguageDropdown 1\nset LangageFileDropdown 1\nshow LangTitle0\nshow BallColorDropdown\n");
             Assert.Contains("LangTitle0 \"Start\"", Part(shown, 0));
             Assert.Contains("LangTitle0 \"スタート\"", Part(shown, 1));
             Assert.Contains("LangSetting30 \"戻る\"", Part(shown, 2));
@@ -269,6 +269,8 @@ public class TitleTests
             Assert.Contains("dropdown=0 \"キューブ\"", Part(shown, 4));
             Assert.Contains("LangTitle0 \"Start\"", Part(shown, 5));
             Assert.Contains("dropdown=0 \"Red\"", Part(shown, 6));
+            Assert.Contains("LangTitle0 \"スタート\"", Part(shown, 7));   // its choice, even when the Title's language changed first
+            Assert.Contains("dropdown=0 \"赤\"", Part(shown, 8));
             Assert.Equal("", run.Errors);
 
             string next = run.Play("wait 0.2\nshow LangageFile\nshow SettingsTab\n");

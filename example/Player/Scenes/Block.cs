@@ -1,4 +1,4 @@
-// Scene "block" (build index 1): a stage; composed as ../shared/SCENES.md lists it ("## block (1)").
+// Scene "block" (build index 1): a stage.
 //
 // The stage's options are Option's statics and Selected_BGM's lists, which Title sets (Title → Start → Condition or
 // Adventure). Started directly in "block", those keep their defaults (0 rows and columns, no BGM lists), and the scripts

@@ -1,4 +1,4 @@
-// Scene "clear" (build index 2): results, local and world ranking; composed as ../shared/SCENES.md lists it.
+// Scene "clear" (build index 2): results, local and world ranking.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Scene "prescene" (build index 3): boot; composed as ../shared/SCENES.md lists it.
+// Scene "prescene" (build index 3): boot.
 using UnityEngine;
 
 static partial class Scenes

@@ -1,4 +1,4 @@
-// Scene "Showcase" (build index 4): the asset demo scripts; composed as ../shared/SCENES.md lists it.
+// Scene "Showcase" (build index 4): the asset demo scripts.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Scene "Title" (build index 0): the title screen; composed as ../shared/SCENES.md lists it ("## Title (0)").
+// Scene "Title" (build index 0): the title screen.
 //
 // Canvases and the pointer (Program.Blocked: an enabled canvas of a higher order takes the pointer):
 //   LicenceCanvas 100 (enabled by LicenceAcseptManager until Yes) > CreditCanvas 30 (Canvas.enabled by CreditController)
@@ -186,20 +186,20 @@ static partial class Scenes
         TitleLabel("BreakEffectLabel", block, "Option_BreakEffect");
         TMP_Dropdown blockBreak = TitleImageDropdown("BlockBreakDropdown", block, null);
 
-        // Gaze: gaze trace (enable, time, width, colour), heat map switch, gaze view panel. The time and width sliders start at
-        // their minimum, so Option's loading of the saved values fires their listeners (which write the "3s" / "5px" texts).
+        // Gaze: gaze trace (enable, time, width, colour), heat map switch, gaze view panel. The time and width sliders and their
+        // texts start at their minimum; Option's loading of another saved value fires their listeners, which write its text.
         TitleLabel("GazeTraceLabel", gaze, "Option_GazeTrace");
         Slider traceEnable = TitleSwitch("gazeTraceEnable_Key", gaze, option, SettingRepository.GeneralSetting.GazeTraceEnable);
         TitleLabel("GazeTimeLabel", gaze, "Option_GazeTraceTime");
         Slider traceTime = Kit.Slider("GazeTimeSlider", gaze, 1, 10, 1, true, _ => option.Slider_ValueChange());
         Button traceTimeMinus = Kit.Button("GazeTimeMinus", gaze, null, "-");
         Button traceTimePlus = Kit.Button("GazeTimePlus", gaze, null, "+");
-        TextMeshProUGUI traceTimeText = Kit.Tmp("GazeTimeText", gaze);
+        TextMeshProUGUI traceTimeText = Kit.Tmp("GazeTimeText", gaze, "1s");
         TitleLabel("GazeWidthLabel", gaze, "Option_GazeTraceWidth");
         Slider traceWidth = Kit.Slider("GazeWidthSlider", gaze, 1, 20, 1, true, _ => option.Slider_ValueChange());
         Button traceWidthMinus = Kit.Button("GazeWidthMinus", gaze, null, "-");
         Button traceWidthPlus = Kit.Button("GazeWidthPlus", gaze, null, "+");
-        TextMeshProUGUI traceWidthText = Kit.Tmp("GazeWidthText", gaze);
+        TextMeshProUGUI traceWidthText = Kit.Tmp("GazeWidthText", gaze, "1px");
         TitleLabel("GazeColourLabel", gaze, "Option_GazeTraceColour");
         TMP_Dropdown traceColor = TitleImageDropdown("GazeColorDropdown", gaze, typeof(GazeTraceDropdownITem));
 
