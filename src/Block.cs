@@ -103,7 +103,7 @@ public class Block : MonoBehaviour
     void Test(){
         MeshRenderer rb = GetComponent<MeshRenderer>();
         rb.enabled = false;
-        Material mat = new Material(rb.material);
+        Material mat = new Material(rb.sharedMaterial);
         Vector2 tiling = mat.GetTextureScale("_MainTex");
         Debug.Log(mat.name);
         Transform rt = gameObject.transform;
@@ -122,12 +122,12 @@ public class Block : MonoBehaviour
 
         Invoke ("Des", 0.0f);
 
-        if (HitPos.x == leftMinz.x || HitPos.x == rightMinz.x){//x, y
+        if (Mathf.Approximately(HitPos.x, leftMinz.x) || Mathf.Approximately(HitPos.x, rightMinz.x)){//x, y
 
-            if(HitPos.z == localUz.z || HitPos.z == localDz.z)
+            if(Mathf.Approximately(HitPos.z, localUz.z) || Mathf.Approximately(HitPos.z, localDz.z))
             {
                 Debug.Log("here_2");
-                if (HitPos.x == leftMinz.x){
+                if (Mathf.Approximately(HitPos.x, leftMinz.x)){
                     int c_block = 2;
                     GameObject[] blocks = new GameObject[c_block];
                     float xx = pos_k.x;
@@ -196,7 +196,7 @@ public class Block : MonoBehaviour
 
 
             }
-        }else if(HitPos.z == localUz.z || HitPos.z == localDz.z){//z, y
+        }else if(Mathf.Approximately(HitPos.z, localUz.z) || Mathf.Approximately(HitPos.z, localDz.z)){//z, y
             Debug.Log("here_0");
 
             int c_block = 2;
@@ -252,7 +252,7 @@ public class Block : MonoBehaviour
     void Bubble_Test(){
         MeshRenderer rb = GetComponent<MeshRenderer>();
         rb.enabled = false;
-        Material mat = new Material(rb.material);
+        Material mat = new Material(rb.sharedMaterial);
         Vector2 tiling = mat.GetTextureScale("_MainTex");
         Debug.Log(mat.name);
 
@@ -276,7 +276,7 @@ public class Block : MonoBehaviour
         if(HitPos.x < pos.x){
             deg *= -1;
         }
-        if(HitPos.y > pos.y){
+        if(HitPos.z > pos.z){
             deg *= -1;
             if(HitPos.x < pos.x){
                 deg *= -1;

@@ -118,6 +118,7 @@ public class BlockNumber : Option
 
         if (Input.GetKeyDown(KeyCode.T))
         {
+            Time.timeScale = 1f;
             first();
             Exe_Awake.Cursor_flag = true;
             GetComponent<AudioSource>().Play();
@@ -125,6 +126,7 @@ public class BlockNumber : Option
         }
         if (Input.GetKeyDown(KeyCode.R))
         {
+            Time.timeScale = 1f;
             first();
             Exe_Awake.Cursor_flag = false;
             GetComponent<AudioSource>().Play();

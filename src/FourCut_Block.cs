@@ -30,7 +30,7 @@ public class FourCut_Block : MonoBehaviour
             MeshRenderer kome = GetComponent<MeshRenderer>();
             kome.enabled = false;
 
-            var zentai = new Material(kome.material);
+            var zentai = new Material(kome.sharedMaterial);
             Vector2 anbai = zentai.GetTextureScale("_MainTex");
             if (!Option.select_stage)
             {

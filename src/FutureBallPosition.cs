@@ -24,7 +24,12 @@ public class FutureBallPosition : MonoBehaviour
         Vector3 vec = ball.transform.GetComponent<Rigidbody>().velocity;
 
         //マルチボール未対応
-        if (ballpos.x + (vec.x) * T > 8.75f)
+        if((ballpos.z + (vec.z) * T > 8.25f && ballpos.x + (vec.x) * T > 8.75f ) ||
+                (ballpos.z + (vec.z) * T > 8.25f && ballpos.x + (vec.x) * T < -8.75f))
+        {
+            transform.position = new Vector3(ballpos.x + (-vec.x) * T, 2f, ballpos.z + (-vec.z) * T);
+        }
+        else if (ballpos.x + (vec.x) * T > 8.75f)
         {
             transform.position = new Vector3(ballpos.x + (-vec.x) * T, 2f, ballpos.z + (vec.z) * T);
         }
@@ -35,11 +40,6 @@ public class FutureBallPosition : MonoBehaviour
         else if (ballpos.x + (vec.x) * T < -8.75f)
         {
             transform.position = new Vector3(ballpos.x + (-vec.x) * T, 2f, ballpos.z + (vec.z) * T);
-        }
-        else if((ballpos.z + (vec.z) * T > 8.25f && ballpos.x + (vec.x) * T > 8.75f ) ||
-                (ballpos.z + (vec.z) * T > 8.25f && ballpos.x + (vec.x) * T < -8.75f))
-        {
-            transform.position = new Vector3(ballpos.x + (-vec.x) * T, 2f, ballpos.z + (-vec.z) * T);
         }
         else
         {

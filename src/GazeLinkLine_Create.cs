@@ -91,11 +91,13 @@ public class GazeLinkLine_Create : MonoBehaviour
                     Destroy(obj);
                 }
             }
+            gazeLinkLineObj_Dic.Clear();
         }
         
         if(gazeTrace_Toggle != null)
         {
             gazeTrace_Toggle.isOn = true;
+            gazeTrace_Toggle.onValueChanged.RemoveAllListeners();
             gazeTrace_Toggle.onValueChanged.AddListener(delegate
             {
                 gazeLinkLineFlag = gazeTrace_Toggle.isOn;
@@ -200,6 +202,7 @@ public class GazeLinkLine_Create : MonoBehaviour
                         Destroy(obj);
                     }
                 }
+                gazeLinkLineObj_Dic.Clear();
             }
         }
     }

@@ -243,7 +243,7 @@ public class GazeView : MonoBehaviour
 
         // ゲーム情報のCSV書き込み
         sw.WriteLine(resolution[0] + "," + resolution[1] + "," + datacount + ",30");
-        for (int i = 0; i < countend - 1; i++)
+        for (int i = 0; i < countend; i++)
         {
             sw.Write(GameTime[i].ToString("f3"));
             sw.Write(",");
@@ -334,7 +334,7 @@ public class GazeView : MonoBehaviour
 
         gazeViewSceenShot_1Second = gazeViewSceenShot_1SecondPath + playDate + ".png";
         Debug.Log("playDate:" + playDate);
-        ScreenCapture.CaptureScreenshot(@"..\YOUR_RECORD\" + playDate + ".png");
+        ScreenCapture.CaptureScreenshot(@".\YOUR_RECORD\" + playDate + ".png");
     }
 
     private void ConbineSSAndHM_Method()

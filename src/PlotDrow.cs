@@ -40,7 +40,7 @@ public class PlotDrow : MonoBehaviour
     void Drow()
     {
         k = 0;
-        StreamReader readFile = new StreamReader(@"BallPlotData.csv", Encoding.GetEncoding("UTF-8"));
+        using (StreamReader readFile = new StreamReader(@"BallPlotData.csv", Encoding.GetEncoding("UTF-8")))
         while (readFile.Peek() != -1){
             string[] stBuffer = readFile.ReadLine().Split(',');
             Data.Add(stBuffer[0]);

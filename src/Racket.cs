@@ -312,6 +312,8 @@ public class Racket : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.R))
         {
             Mom = 2;
+            Push = 0;
+            Futswich_flag = false;
         }
 
 

@@ -375,9 +375,9 @@ public class ball : MonoBehaviour
                     score1.y=90;
                 }
                 Instantiate(explosionParticle,hitpos,Quaternion.Euler(score1));
-                vec= new Vector3(-vec.x, vec.y, vec.z);
-             rb.velocity = vec/10000f; 
             }
+            vec= new Vector3(-vec.x, vec.y, vec.z);
+            rb.velocity = vec/10000f; 
 
         }
 
@@ -408,9 +408,9 @@ public class ball : MonoBehaviour
                     score1.y=180;
                 }
                 Instantiate(explosionParticle,hitpos,Quaternion.Euler(score1));
-                vec=new Vector3(vec.x, vec.y, -vec.z);
-                rb.velocity =  vec/10000f;
             }
+            vec=new Vector3(vec.x, vec.y, -vec.z);
+            rb.velocity =  vec/10000f;
         }
         if (collision.gameObject.tag == "Bottomwall")
         {

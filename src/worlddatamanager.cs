@@ -135,7 +135,7 @@ public class worlddatamanager : MonoBehaviour {
 		string r;
 		int end;
 		string stmp;
-		if (Data_sum >= 10)
+		if (Data_sum >= ranknum)
 		{
             end = (ranknum + 1) * datascore;
         }

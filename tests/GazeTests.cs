@@ -29,7 +29,7 @@ public class GazeTests
             Assert.Equal(new[] { "1280", "720" }, head.Take(2));
             Assert.Equal("30", head[3]);
             Assert.True(int.Parse(head[2]) > 50);
-            Assert.Equal(int.Parse(head[2]), rows.Length);  // header + count - 1 rows
+            Assert.Equal(int.Parse(head[2]) + 1, rows.Length);  // header + a row a sample
             Assert.EndsWith(",100,100", rows[1]);
             foreach (string end in new[] { ".png", "_HM.png", "_Line.png", "_Plot.png" })
                 Assert.True(File.Exists(run.PathOf("YOUR_RECORD/" + date + end)), end);

@@ -118,11 +118,11 @@ public class StagePlayTests
         using var run = new PlayerRun();
         const string look = "wait 0.1\nshow Racket\n";
         string[] s = Shows(run.Play(Accept + In("click ControlFieldOfView\n") + look + "show FutureRacket(Clone)\nkey Space\n" + look
-            + "show FutureRacket(Clone)\nkey Mouse0\n" + look + "key button1\n" + look + "key LeftArrow\nkey Space\n" + look + "key R\n" + look
+            + "show FutureRacket(Clone)\nkey Mouse0\n" + look + "key button1\n" + look + "key LeftArrow\nkey Space\n" + look + "key Space\nkey R\n" + look
             + "wait 1\nkey T\nwait 1\nclick GazeMouse\n" + In("click ControlEyeTracking\n") + "wait 0.5\nshow Racket\nwait 0.5\nshow Racket\nkey Space\nwait 0.5\nshow Racket\n"
             + "key D\nwait 1\nshow Racket\nkey A\nkey A\nkey A\nkey A\nkey A\nwait 1\nshow Racket\nhold RightArrow\nwait 0.5\nrelease RightArrow\nshow Racket\nkey R\n" + look));
-        // Step: two slots, the preview on the other; Space, a click or button1 steps with a note; LeftArrow: three slots, R: two.
-        Assert.Equal(new[] { -4.6f, 4.6f, 4.6f, -4.6f, -4.6f, 4.6f, 0f, 4.6f }, s.Take(8).Select(r => At(r)[0]));
+        // Step: two slots, the preview on the other; Space, a click or button1 steps with a note; LeftArrow: three slots, R: two from the left.
+        Assert.Equal(new[] { -4.6f, 4.6f, 4.6f, -4.6f, -4.6f, 4.6f, 0f, -4.6f }, s.Take(8).Select(r => At(r)[0]));
         Has(s[2], "PianoSE ♪piano_D");
         Has(s[4], "PianoSE ♪piano_C");
         Has(s[6], "scale (6.2, 1.0, 0.5)");
@@ -231,7 +231,8 @@ public class StagePlayTests
     {
         using var run = new PlayerRun();
         string[] s = Shows(run.Play(Accept + In("") + "wait 5\nkey Escape\nshow Ball\nwait 1\nshow Ball\nkey Escape\nwait 1\nshow MenuTab\n"
-            + "click Start\nclick Condition\nwait 3\nkey R\nwait 0.3\nshow HUD/CountDown\nwait 0.4\nshow HUD/CountDown\nkey T\nwait 0.3\nshow Ball\nwait 0.4\nshow MenuTab\n"));
+            + "click Start\nclick Condition\nwait 3\nkey R\nwait 0.3\nshow HUD/CountDown\nwait 0.4\nshow HUD/CountDown\nkey T\nwait 0.3\nshow Ball\nwait 0.4\nshow MenuTab\n"
+            + "click Start\nclick Condition\nwait 3\nkey P\nkey R\nwait 0.7\nshow HUD/CountDown\nkey S\nkey T\nwait 0.7\nshow MenuTab\n"));
         Assert.Equal(s[0], s[1]);  // the first Esc pauses ...
         Assert.Single(Directory.GetFiles(run.PathOf("YOUR_RECORD"), "*.csv"));  // ... having recorded the gaze
         Assert.StartsWith("[Title]", s[2]);  // the second goes to the Title
@@ -239,6 +240,8 @@ public class StagePlayTests
         Has(s[4], "CountDown \"R  E  A  D  Y  ?\"");
         Assert.StartsWith("[block]", s[5]);
         Assert.StartsWith("[Title]", s[6]);
+        Has(s[7], "CountDown \"R  E  A  D  Y  ?\"");  // R and T leave a pause (P, S) too
+        Assert.StartsWith("[Title]", s[8]);
         Assert.Equal("", run.Errors);
     }
 

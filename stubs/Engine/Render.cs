@@ -88,15 +88,15 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        /// <summary>No renderer: writes a blank PNG of the screen's size; a relative path is taken from Application.dataPath.</summary>
+        /// <summary>No renderer: writes a blank PNG of the screen's size; a relative path is taken from the player's folder
+        /// (the working folder, which holds Assets/), as Unity takes it from the executable's folder.</summary>
         public static void CaptureScreenshot(string filename)
         {
-            filename = filename.Replace('\\', '/'); // Windows' separator, as the game's paths use it
-            string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.dataPath, filename);
+            string path = Path.GetFullPath(filename.Replace('\\', '/')); // Windows' separator, as the game's paths use it
             using (var bmp = new System.Drawing.Bitmap(Screen.width, Screen.height))
             {
                 using (var g = System.Drawing.Graphics.FromImage(bmp)) g.Clear(System.Drawing.Color.Black);
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
                 bmp.Save(path, System.Drawing.Imaging.ImageFormat.Png);
             }
         }

@@ -16,6 +16,8 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> calls = new List<Delegate>();
         internal void Add(Delegate call) { if (call != null) calls.Add(call); }
+        /// <summary>Unity keeps the calls an editor's event list holds; the player wires none where the scripts call this.</summary>
+        public void RemoveAllListeners() => calls.Clear();
         public object Clone() { var copy = (UnityEventBase)MemberwiseClone(); copy.calls = new List<Delegate>(calls); return copy; }
     }
 
