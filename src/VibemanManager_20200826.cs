@@ -59,6 +59,11 @@ public class VibemanManager_20200826 : MonoBehaviour
     public static int comdropdownvalue;
     private static string vibeman_ver = "";
     private CancellationTokenSource tokenSource;
+    /// <summary>
+    /// The task of the last search or single-port check. Static, so a copy of the scene started
+    /// later also waits for it.
+    /// </summary>
+    private static Task searchTask = Task.CompletedTask;
     
 
     /// <summary>
@@ -141,7 +146,7 @@ public class VibemanManager_20200826 : MonoBehaviour
         time_tmp.text = vibe_time.ToString() + "ms";
     }
 
-    public void VibeManSerch_Button()
+    public async void VibeManSerch_Button()
     {
         bata_tmp.text = "";
         once_run = false;
@@ -157,6 +162,14 @@ public class VibemanManager_20200826 : MonoBehaviour
         // Cancel-token gets deleted => [generate]
         this.tokenSource = new CancellationTokenSource();
         var cancelToken = this.tokenSource.Token;
+
+        // A cancelled search first finishes the port it is probing. It is waited for, so the two
+        // never share the fields below or a port. A later press cancels this wait too.
+        await searchTask;
+        if (cancelToken.IsCancellationRequested)
+        {
+            return;
+        }
 
         // Reset so the loop probes ports again. The loop stops probing once a port sets this to 1.
         vibeFoundFlag = 0;
@@ -196,7 +209,7 @@ public class VibemanManager_20200826 : MonoBehaviour
 
         vibeman_ver = "";       
 
-		await Task.Run(async () =>
+		await (searchTask = Task.Run(async () =>
         {
             foreach (string _portName in _portList)
             {
@@ -205,7 +218,7 @@ public class VibemanManager_20200826 : MonoBehaviour
                 if (cancelToken.IsCancellationRequested)
                 {
                     Debug.Log("Canceled");
-                    cancelToken.ThrowIfCancellationRequested();
+                    return;
                 }
 
                 // if vibeFoundFlag == 0 (初期値) → if 文の中に処理をさせる。ビープマン扱いのCOM発見で vibeFoundFlag = 1 に再格納したら、以降のポートは処理しない
@@ -261,9 +274,13 @@ public class VibemanManager_20200826 : MonoBehaviour
                         Debug.Log("Vibeman B1 Not Find ");
                     }
                     // β2 check on the port opened above. If Open failed, the write throws and the
-                    // port is skipped.
+                    // port is skipped. A β1 hit skips it, so the found port keeps its 1 ms timeout.
                     try
                     {
+                        if (vibeFoundFlag == 1)
+                        {
+                            return;
+                        }
                         port.Handshake = Handshake.None;
                         port.ReadTimeout = 2000;
                         port.WriteTimeout = 500; // 書き込みタイムアウト時間を500msに設定
@@ -340,7 +357,13 @@ public class VibemanManager_20200826 : MonoBehaviour
                     }
                 }
             }
-        }).ConfigureAwait(false);
+        })).ConfigureAwait(false);
+        // A cancelled search leaves the result, the spinner and the token source to the search or
+        // check that cancelled it.
+        if (cancelToken.IsCancellationRequested)
+        {
+            return;
+        }
         try
         {
             // 探索スレッドが完了したところから、メインスレッドに対して処理結果を投げる
@@ -383,8 +406,8 @@ public class VibemanManager_20200826 : MonoBehaviour
                 com_dropdown_tmp.AddOptions(_portList);
                 Debug.Log("_portList.IndexOf(_portname) " + _portList.IndexOf(_portname));
                 Debug.Log("number " + (number - 1));
-                com_dropdown_tmp.value = number - 1;
-                comdropdownvalue = number - 1;
+                com_dropdown_tmp.value = _portList.IndexOf(_portname);
+                comdropdownvalue = com_dropdown_tmp.value;
             }, null);
         }
         catch (Exception e)
@@ -491,9 +514,9 @@ public class VibemanManager_20200826 : MonoBehaviour
 
 
     /// <summary>
-    /// Runs the same β1 and β2 checks for one port on the calling thread. The blocking reads can
-    /// hold that thread for up to their timeouts. After the await it resumes on Unity's main
-    /// context, so the UI is updated directly.
+    /// Runs the same β1 and β2 checks for one port on a worker thread, after a search still probing
+    /// has finished its port. After the await it resumes on Unity's main context, so the UI is
+    /// updated directly.
     /// </summary>
     private async void ComIsVibeman(string _portName)
     {
@@ -501,6 +524,7 @@ public class VibemanManager_20200826 : MonoBehaviour
         string _portname = "NotFound_VibeMan";
         SerialPort port = new SerialPort("\\\\.\\" + _portName, 9600, Parity.None, dataBits: 8, StopBits.One);
         Image_Rotation.START_ROTATION_FLAG = true;
+        await searchTask;
 
         if (VibemanState.vibe_port != null)
         {
@@ -508,80 +532,72 @@ public class VibemanManager_20200826 : MonoBehaviour
         }
 
         vibeman_ver = "";
-        try
+        // The checks run on a worker thread, so their blocking reads don't hold the UI.
+        await (searchTask = Task.Run(async () =>
         {
-            port.Handshake = Handshake.None;
-            port.ReadTimeout = 2000;
-            port.RtsEnable = true;
-            port.DtrEnable = true;
-            StringCoumt = 0;
-            port.Open();
-            for (int i = 0; i < 255; i++)
+            try
             {
-                if ((char)port.ReadByte() == ',')
+                port.Handshake = Handshake.None;
+                port.ReadTimeout = 2000;
+                port.RtsEnable = true;
+                port.DtrEnable = true;
+                StringCoumt = 0;
+                port.Open();
+                for (int i = 0; i < 255; i++)
                 {
-                    StringCoumt++;
+                    if ((char)port.ReadByte() == ',')
+                    {
+                        StringCoumt++;
+                    }
+                    if (StringCoumt == 5)
+                    {
+                        Debug.Log("Arduino Find");
+                        VibemanState.vibe_port = port;
+                        port.ReadTimeout = 1;
+                        vibeFoundFlag = 1;
+                        port.DiscardInBuffer();
+                        _portname = _portName;
+                        _portnum = number;
+                        vibeman_ver = "β1";
+                        break;
+                    }
                 }
-                if (StringCoumt == 5)
-                {
-                    Debug.Log("Arduino Find");
-                    VibemanState.vibe_port = port;
-                    port.ReadTimeout = 1;
-                    vibeFoundFlag = 1;
-                    port.DiscardInBuffer();
-                    _portname = _portName;
-                    _portnum = number;
-                    vibeman_ver = "β1";
-                }
+                port.DiscardInBuffer();
+                port.DiscardOutBuffer();
             }
-            port.DiscardInBuffer();
-            port.DiscardOutBuffer();
-        }
-        catch (Exception error)
-        {
-            Debug.Log("Exception" + error);
-            Debug.Log("Vibeman B1 Not Find ");
-        }
-        finally
-        {
-            Debug.Log("_portName" + _portName);
-            Debug.Log("Vibeman B1 Not Find ");
-        }
-        try
-        {
-            port.Handshake = Handshake.None;
-            port.ReadTimeout = 2000;
-            port.WriteTimeout = 500; // 書き込みタイムアウト時間を500msに設定
-
-            port.RtsEnable = true;
-            port.DtrEnable = true;
-            StringCoumt = 0;
-            port.NewLine = "\n";
-            await Task.Delay(1000);
-            port.WriteLine("areyouvibeman");
-            Debug.Log("write");
-
-            string rl = port.ReadLine();
-            string[] access = rl.Split('-');
-            Debug.Log("rl" + rl);
-            if (access[0] == "iamvibeman2")
+            catch (Exception error)
             {
-                Debug.Log("Arduino Find");
-                VibemanState.vibe_port = port;
-                port.ReadTimeout = 1;
-                vibeFoundFlag = 1;
-                _portname = _portName;
-                _portnum = number;
-                vibeman_ver = "β2";
-            }    
-            else
+                Debug.Log("Exception" + error);
+                Debug.Log("Vibeman B1 Not Find ");
+            }
+            finally
             {
-                Debug.Log("read1");
-                rl = port.ReadLine();
+                Debug.Log("_portName" + _portName);
+                Debug.Log("Vibeman B1 Not Find ");
+            }
+            try
+            {
+                // A β1 hit skips the β2 check, so the found port keeps its 1 ms timeout.
+                if (_portname != "NotFound_VibeMan")
+                {
+                    return;
+                }
+                port.Handshake = Handshake.None;
+                port.ReadTimeout = 2000;
+                port.WriteTimeout = 500; // 書き込みタイムアウト時間を500msに設定
+
+                port.RtsEnable = true;
+                port.DtrEnable = true;
+                StringCoumt = 0;
+                port.NewLine = "\n";
+                await Task.Delay(1000);
+                port.WriteLine("areyouvibeman");
+                Debug.Log("write");
+
+                string rl = port.ReadLine();
+                string[] access = rl.Split('-');
                 Debug.Log("rl" + rl);
-
-                string[] access2 = rl.Split('-');
-                if (access2[0] == "iamvibeman2")
+                if (access[0] == "iamvibeman2")
                 {
                     Debug.Log("Arduino Find");
                     VibemanState.vibe_port = port;
@@ -590,21 +606,39 @@ public class VibemanManager_20200826 : MonoBehaviour
                     _portname = _portName;
                     _portnum = number;
                     vibeman_ver = "β2";
-                }
-                Debug.Log("read2");
-            }
+                }    
+                else
+                {
+                    Debug.Log("read1");
+                    rl = port.ReadLine();
+                    Debug.Log("rl" + rl);
 
-            port.DiscardInBuffer();
-            port.DiscardOutBuffer();
-        }
-        catch (Exception error)
-        {
-            Debug.Log("Exception" + error);
-        }
-        finally
-        {
-            Debug.Log("vibefoundflag" + vibeFoundFlag);
-        }
+                    string[] access2 = rl.Split('-');
+                    if (access2[0] == "iamvibeman2")
+                    {
+                        Debug.Log("Arduino Find");
+                        VibemanState.vibe_port = port;
+                        port.ReadTimeout = 1;
+                        vibeFoundFlag = 1;
+                        _portname = _portName;
+                        _portnum = number;
+                        vibeman_ver = "β2";
+                    }
+                    Debug.Log("read2");
+                }
+
+                port.DiscardInBuffer();
+                port.DiscardOutBuffer();
+            }
+            catch (Exception error)
+            {
+                Debug.Log("Exception" + error);
+            }
+            finally
+            {
+                Debug.Log("vibefoundflag" + vibeFoundFlag);
+            }
+        }));
 
         try
         {

@@ -49,6 +49,8 @@ public class VibemanManager_20210716 : MonoBehaviour
     public static int comdropdownvalue;
 
     private CancellationTokenSource tokenSource = null;
+    //最後の探索・ポート確認のタスク(シーンを読み直しても待てるようstatic)
+    private static Task searchTask = Task.CompletedTask;
 
     [SerializeField]
     private GameObject vibeman_states;
@@ -130,7 +132,7 @@ public class VibemanManager_20210716 : MonoBehaviour
         SaveGame.Save("vibetime",vibe_time);
     }
 
-    public void VibeManSerch_Button()
+    public async void VibeManSerch_Button()
     {
         bata_tmp.text = "";
         once_run = false;
@@ -143,6 +145,12 @@ public class VibemanManager_20210716 : MonoBehaviour
         
         tokenSource = new CancellationTokenSource ();
         CancellationToken token = tokenSource.Token;
+        //キャンセルした探索が今のポートを終えるまで待つ(同じフィールドとポートを共有しない)
+        await searchTask;
+        if(token.IsCancellationRequested)
+        {
+            return;
+        }
         
         vibeFoundFlag = 0;
         VibeManSerch(token);
@@ -167,14 +175,14 @@ public class VibemanManager_20210716 : MonoBehaviour
             VibemanState.SelialPort_Close();
         }
         vibeman_ver = "";
-        await Task.Run(async() => 
+        await (searchTask = Task.Run(async() => 
         {
         foreach (string _portName in _portList)
         {
             if (cancelToken.IsCancellationRequested)
             {
                 Debug.Log("Canceled");
-                cancelToken.ThrowIfCancellationRequested();
+                return;
             }
             if(vibeFoundFlag == 0)
             {
@@ -219,9 +227,13 @@ public class VibemanManager_20210716 : MonoBehaviour
                 Debug.Log("_portName" + _portName);
                 Debug.Log("Vibeman B1 Not Find ");
             }
-            //iamvibeman2が返ってくるか確認する
+            //iamvibeman2が返ってくるか確認する(β1が見つかったポートには送らない)
             try
             {
+                if(vibeFoundFlag == 1)
+                {
+                    break;
+                }
                 port.Handshake = System.IO.Ports.Handshake.None; 
                 port.ReadTimeout = 2000;
                 port.WriteTimeout = 500;
@@ -285,7 +297,12 @@ public class VibemanManager_20210716 : MonoBehaviour
             }
             }
         }
-        }).ConfigureAwait(false);
+        })).ConfigureAwait(false);
+        //キャンセルされた探索は結果・スピナー・トークンを後の探索に任せる
+        if(cancelToken.IsCancellationRequested)
+        {
+            return;
+        }
         try
         {
             main_thread.Post((_ => {
@@ -320,8 +337,8 @@ public class VibemanManager_20210716 : MonoBehaviour
                 com_dropdown_tmp.AddOptions(_portList);
                 Debug.Log("_portList.IndexOf(_portname) " + _portList.IndexOf(_portname));
                 Debug.Log("number " + (number-1));
-                com_dropdown_tmp.value = number - 1;
-                comdropdownvalue = number - 1;
+                com_dropdown_tmp.value = _portList.IndexOf(_portname);
+                comdropdownvalue = com_dropdown_tmp.value;
             }), null);
 
         }
@@ -421,6 +438,8 @@ public class VibemanManager_20210716 : MonoBehaviour
         string _portname = "NotFound_VibeMan";
         SerialPort port = new SerialPort(@"\\.\"+_portName, 9600, Parity.None, 8, StopBits.One); 
             Image_Rotation.START_ROTATION_FLAG = true;
+        //探索中ならそのポートが終わるまで待つ
+        await searchTask;
         if(VibemanState.vibe_port != null)
         {
             VibemanState.SelialPort_Close();
@@ -428,6 +447,9 @@ public class VibemanManager_20210716 : MonoBehaviour
         }
         vibeman_ver = "";
             
+        //ポートの確認はUIを止めないよう別スレッドで行う
+        await (searchTask = Task.Run(async() => 
+        {
         try
         {
             port.Handshake = System.IO.Ports.Handshake.None; 
@@ -452,6 +474,7 @@ public class VibemanManager_20210716 : MonoBehaviour
                         _portname = _portName;
                         _portnum = number;
                         vibeman_ver = "01";
+                        break;
                     }
                 }
                     port.DiscardInBuffer();
@@ -467,9 +490,13 @@ public class VibemanManager_20210716 : MonoBehaviour
                 Debug.Log("_portName" + _portName);
                 Debug.Log("Vibeman B1 Not Find ");
         }
-        //iamvibeman2が返ってくるか確認する
+        //iamvibeman2が返ってくるか確認する(β1が見つかったポートには送らない)
         try
         {
+            if(_portname != "NotFound_VibeMan")
+            {
+                return;
+            }
             port.Handshake = System.IO.Ports.Handshake.None; 
             port.ReadTimeout = 2000; 
             port.WriteTimeout = 500;
@@ -520,6 +547,7 @@ public class VibemanManager_20210716 : MonoBehaviour
         finally{
             Debug.Log("vibefoundflag" + vibeFoundFlag);
         }
+        }));
         try
         {
             if(_portname != "NotFound_VibeMan")

@@ -81,7 +81,7 @@ public class VibemanState : MonoBehaviour
     }
 
 
-    private void FixedUpdate()
+    private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {

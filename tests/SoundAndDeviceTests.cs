@@ -138,12 +138,16 @@ public class SoundAndDeviceTests
     {
         using (var run = new PlayerRun())
         {
-            int seconds = 2 * SerialPort.GetPortNames().Length + 1;
-            string[] s = Shows(run.Play(Accept + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nshow Spinner\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
+            int ports = SerialPort.GetPortNames().Length, seconds = 2 * ports + 1;
+            string[] s = Shows(run.Play(Accept + $"sleep {seconds}\nwait 0.1\nshow VibemanPanel\nkey F\nwait 0.1\nshow VibemanPanel\nshow Spinner\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n"
+                + $"key F\nwait 0.1\nkey F\nwait 0.1\nsleep {seconds}\nwait 0.1\nsleep {seconds}\nwait 0.1\nshow VibemanPanel\n", "Title"));
             Assert.Contains("VibeVersion \"None\"", s[0]);
             if (seconds > 1) Assert.DoesNotContain("VibeVersion \"None\"", s[1]);   // still searching the ports
             if (seconds > 1) Assert.Contains("Spinner image(", s[2]);                  // with the spinner shown again
             Assert.Contains("VibeVersion \"None\"", s[3]);
+            // F again mid-search: the cancelled search ends its port before the new one counts the ports (logged index: the last port).
+            Assert.Contains("VibeVersion \"None\"", s[4]);
+            Assert.All(Regex.Matches(run.Log, @"(?m)^number (-?\d+)").Cast<Match>(), m => Assert.Equal(ports - 1 + "", m.Groups[1].Value));
             Assert.Equal("", run.Errors);
         }
     }
