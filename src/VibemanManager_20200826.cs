@@ -535,69 +535,86 @@ public class VibemanManager_20200826 : MonoBehaviour
         // The checks run on a worker thread, so their blocking reads don't hold the UI.
         await (searchTask = Task.Run(async () =>
         {
-            try
+        try
+        {
+            port.Handshake = Handshake.None;
+            port.ReadTimeout = 2000;
+            port.RtsEnable = true;
+            port.DtrEnable = true;
+            StringCoumt = 0;
+            port.Open();
+            for (int i = 0; i < 255; i++)
             {
-                port.Handshake = Handshake.None;
-                port.ReadTimeout = 2000;
-                port.RtsEnable = true;
-                port.DtrEnable = true;
-                StringCoumt = 0;
-                port.Open();
-                for (int i = 0; i < 255; i++)
+                if ((char)port.ReadByte() == ',')
                 {
-                    if ((char)port.ReadByte() == ',')
-                    {
-                        StringCoumt++;
-                    }
-                    if (StringCoumt == 5)
-                    {
-                        Debug.Log("Arduino Find");
-                        VibemanState.vibe_port = port;
-                        port.ReadTimeout = 1;
-                        vibeFoundFlag = 1;
-                        port.DiscardInBuffer();
-                        _portname = _portName;
-                        _portnum = number;
-                        vibeman_ver = "β1";
-                        break;
-                    }
+                    StringCoumt++;
                 }
-                port.DiscardInBuffer();
-                port.DiscardOutBuffer();
-            }
-            catch (Exception error)
-            {
-                Debug.Log("Exception" + error);
-                Debug.Log("Vibeman B1 Not Find ");
-            }
-            finally
-            {
-                Debug.Log("_portName" + _portName);
-                Debug.Log("Vibeman B1 Not Find ");
-            }
-            try
-            {
-                // A β1 hit skips the β2 check, so the found port keeps its 1 ms timeout.
-                if (_portname != "NotFound_VibeMan")
+                if (StringCoumt == 5)
                 {
-                    return;
+                    Debug.Log("Arduino Find");
+                    VibemanState.vibe_port = port;
+                    port.ReadTimeout = 1;
+                    vibeFoundFlag = 1;
+                    port.DiscardInBuffer();
+                    _portname = _portName;
+                    _portnum = number;
+                    vibeman_ver = "β1";
+                    break;
                 }
-                port.Handshake = Handshake.None;
-                port.ReadTimeout = 2000;
-                port.WriteTimeout = 500; // 書き込みタイムアウト時間を500msに設定
+            }
+            port.DiscardInBuffer();
+            port.DiscardOutBuffer();
+        }
+        catch (Exception error)
+        {
+            Debug.Log("Exception" + error);
+            Debug.Log("Vibeman B1 Not Find ");
+        }
+        finally
+        {
+            Debug.Log("_portName" + _portName);
+            Debug.Log("Vibeman B1 Not Find ");
+        }
+        try
+        {
+            // A β1 hit skips the β2 check, so the found port keeps its 1 ms timeout.
+            if (_portname != "NotFound_VibeMan")
+            {
+                return;
+            }
+            port.Handshake = Handshake.None;
+            port.ReadTimeout = 2000;
+            port.WriteTimeout = 500; // 書き込みタイムアウト時間を500msに設定
 
-                port.RtsEnable = true;
-                port.DtrEnable = true;
-                StringCoumt = 0;
-                port.NewLine = "\n";
-                await Task.Delay(1000);
-                port.WriteLine("areyouvibeman");
-                Debug.Log("write");
+            port.RtsEnable = true;
+            port.DtrEnable = true;
+            StringCoumt = 0;
+            port.NewLine = "\n";
+            await Task.Delay(1000);
+            port.WriteLine("areyouvibeman");
+            Debug.Log("write");
 
-                string rl = port.ReadLine();
-                string[] access = rl.Split('-');
+            string rl = port.ReadLine();
+            string[] access = rl.Split('-');
+            Debug.Log("rl" + rl);
+            if (access[0] == "iamvibeman2")
+            {
+                Debug.Log("Arduino Find");
+                VibemanState.vibe_port = port;
+                port.ReadTimeout = 1;
+                vibeFoundFlag = 1;
+                _portname = _portName;
+                _portnum = number;
+                vibeman_ver = "β2";
+            }    
+            else
+            {
+                Debug.Log("read1");
+                rl = port.ReadLine();
                 Debug.Log("rl" + rl);
-                if (access[0] == "iamvibeman2")
+
+                string[] access2 = rl.Split('-');
+                if (access2[0] == "iamvibeman2")
                 {
                     Debug.Log("Arduino Find");
                     VibemanState.vibe_port = port;
@@ -606,38 +623,21 @@ public class VibemanManager_20200826 : MonoBehaviour
                     _portname = _portName;
                     _portnum = number;
                     vibeman_ver = "β2";
-                }    
-                else
-                {
-                    Debug.Log("read1");
-                    rl = port.ReadLine();
-                    Debug.Log("rl" + rl);
-
-                    string[] access2 = rl.Split('-');
-                    if (access2[0] == "iamvibeman2")
-                    {
-                        Debug.Log("Arduino Find");
-                        VibemanState.vibe_port = port;
-                        port.ReadTimeout = 1;
-                        vibeFoundFlag = 1;
-                        _portname = _portName;
-                        _portnum = number;
-                        vibeman_ver = "β2";
-                    }
-                    Debug.Log("read2");
                 }
+                Debug.Log("read2");
+            }
 
-                port.DiscardInBuffer();
-                port.DiscardOutBuffer();
-            }
-            catch (Exception error)
-            {
-                Debug.Log("Exception" + error);
-            }
-            finally
-            {
-                Debug.Log("vibefoundflag" + vibeFoundFlag);
-            }
+            port.DiscardInBuffer();
+            port.DiscardOutBuffer();
+        }
+        catch (Exception error)
+        {
+            Debug.Log("Exception" + error);
+        }
+        finally
+        {
+            Debug.Log("vibefoundflag" + vibeFoundFlag);
+        }
         }));
 
         try
