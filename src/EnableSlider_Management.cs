@@ -27,7 +27,7 @@ public class EnableSlider_Management : MonoBehaviour
         }
         else
         {
-            value = SaveGame.Load<int>(gameObject.name, 0);
+            value = SaveGame.Load<int>(name, 0);
         }
 
         enable_Slider.value = value;
@@ -60,7 +60,7 @@ public class EnableSlider_Management : MonoBehaviour
         }
         else
         {
-            SaveGame.Save(name, value.ToString());
+            SaveGame.Save<int>(name, value);
         }
     }
 

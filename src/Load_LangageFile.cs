@@ -72,7 +72,7 @@ public class Load_LangageFile : MonoBehaviour
         Langage=BayatGames.SaveGameFree.SaveGame.Load<Langage>("Langage",Langage.English);
         List<string[]>[] _list_text={list_TitleScene, list_Setting, list_BlockBreak
                           ,list_BlockType, list_BallColor, list_BackgroundColor
-                          , list_GazeTraceColor,list_HeatMap,list_HeatMap};
+                          , list_GazeTraceColor,list_EndScene,list_HeatMap};
 
         using (StreamReader streamReader = new StreamReader(Path_LangageFile))
         {

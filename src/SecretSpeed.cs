@@ -11,7 +11,7 @@ public class SecretSpeed : MonoBehaviour
     void Start()
     {
         gameObject.SetActive(false);
-        Text = GetComponentInChildren<Text>();
+        Text = GetComponentInChildren<Text>(true);
     }
 
     // Update is called once per frame

@@ -19,11 +19,10 @@ public class TitleCreater : MonoBehaviour {
         Debug.Log("Here"+Option.Start_Stage.ToString());
         Vector3 a = Unlimited_Base.transform.position;
         Vector3 b = Unlimited_Base.transform.eulerAngles;
-        // Adds one copy per start stage, each 21 units higher. The y tilt alternates by +1 and -1,
-        // and Quaternion.EulerAngles reads these as radians.
+        // Adds one copy per start stage, each 21 units higher. The y tilt alternates by +1 and -1 degrees.
         for(int i = 0; i < Option.Start_Stage; i++)
         {
-            Instantiate(Unlimited_Base, new Vector3(a.x, a.y + 21 * i, a.z), Quaternion.EulerAngles(b.x,b.y + Mathf.Pow(-1,i) * 1,b.z));
+            Instantiate(Unlimited_Base, new Vector3(a.x, a.y + 21 * i, a.z), Quaternion.Euler(b.x,b.y + Mathf.Pow(-1,i) * 1,b.z));
         }
         // f is the fade step from 0 to k. Starting at 1 or 14 by pointer side makes the first fade
         // take 14 steps or 1.
@@ -85,8 +84,8 @@ public class TitleCreater : MonoBehaviour {
         do
         {
             f--;
-            raw_image[1].color = new Color(1, 1, 1, f / k);
-            raw_image[0].color = new Color(1, 1, 1, (k - f) / k);
+            raw_image[0].color = new Color(1, 1, 1, f / k);
+            raw_image[1].color = new Color(1, 1, 1, (k - f) / k);
             yield return null;
         }
         while (f != 0);

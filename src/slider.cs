@@ -29,11 +29,11 @@ public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
 		if (A==1)
 		{
             time = time + Time.deltaTime;
-            // After 3 seconds of hovering, the click fires every frame until the pointer leaves.
-            // The modulo only pauses it between 60 and 63 seconds.
+            // After 3 seconds of hovering, the click fires once and the timer starts again.
             if (time % 60.0f>3.0f)
             {
                 btn.onClick.Invoke();
+                time = 0.0f;
             
             }
         }

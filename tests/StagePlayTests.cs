@@ -34,7 +34,7 @@ public class StagePlayTests
     public void CountdownThenTimerAndHudByOptions()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Accept + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset Gide 1\nset Gide 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
+        string[] s = Shows(run.Play(Accept + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset GuideSlider 1\nset GuideSlider 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
             + "wait 0.5\nshow HUD\n" + string.Concat(Enumerable.Repeat("wait 1\nshow CountDown\n", 4)) + "wait 1\nshow HUD\nwait 2\nshow HUD/TimeCount2\n"));
         Has(s[0], "CountDown \"R  E  A  D  Y  ?\"", "Guide image(", "Heat image(");  // defaults: texts hidden, no power mode
         Lacks(s[0], "Blocks :", "Rapid image(");
@@ -59,8 +59,8 @@ public class StagePlayTests
         Assert.Equal(new[] { 0f, 0f, -2f }, At(s[1]));
         Has(s[2], "SetBGM ♪Condition_BGM");  // 4.3 s: on its way
         Assert.True(At(s[3])[2] < -2.5f, s[3]);
-        Has(s[4], "SecretSpeed \"[ +2 ]\"");
-        Has(s[5], "SecretSpeed \"[ +1 ]\"");
+        Has(s[4], "Text \"[ +2 ]\"");
+        Has(s[5], "Text \"[ +1 ]\"");
         Has(s[6], "\" Speed : 1 [+1]\"");
         Assert.Equal(new[] { At(s[8])[0], 1f, At(s[8])[2] }, At(s[7]));  // the arrow stands where the ball will be
         Assert.Contains(s.Skip(9), w => Regex.IsMatch(w, @"(?m)^(Right|Left)wall material\(.*♪wall_hit"));

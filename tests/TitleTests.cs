@@ -5,6 +5,7 @@ using static PlayerRun;
 public class TitleTests
 {
     const string Tinted = "image(none, RGBA(1.000, 0.996, 0.361, 1.000))";
+    const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 
     [Fact]
     public void BootLoadsTheTitleFullScreenWithTheCursorShown()
@@ -40,6 +41,47 @@ public class TitleTests
         UnityEngine.Object.Destroy(go);
         UnityEngine.Host.Frame();
         Localize._localizeData.Clear();
+    }
+
+    // Nothing starts TitleCreater's camera change coroutines yet: the test steps one toward image 1 after a full fade toward image 0.
+    [Fact]
+    public void CameraChangeToImage1FadesOutImage0()
+    {
+        var go = new UnityEngine.GameObject("TitleCreater");
+        go.SetActive(false);
+        var creater = go.AddComponent<TitleCreater>();
+        var images = new[] { go.AddComponent<UnityEngine.UI.RawImage>(), go.AddComponent<UnityEngine.UI.RawImage>() };
+        typeof(TitleCreater).GetField("raw_image", Private).SetValue(creater, images);
+        typeof(TitleCreater).GetField("f", Private).SetValue(creater, 15f);
+        creater.Camera_Change_1().MoveNext();
+        Assert.Equal(14 / 15f, images[0].color.a, 3);
+        Assert.Equal(1 / 15f, images[1].color.a, 3);
+        UnityEngine.Object.Destroy(go);
+        UnityEngine.Host.Frame();
+    }
+
+    // Nothing reads the end-scene and heat-map texts yet: the test loads the language file from a player's folder and reads them.
+    [Fact]
+    public void LangageFileKeepsTheEndSceneAndHeatMapSectionsApart()
+    {
+        using (var run = new PlayerRun())
+        {
+            string folder = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(run.Dir);
+            var go = new UnityEngine.GameObject("LangageFile");
+            go.SetActive(false);
+            var file = go.AddComponent<Load_LangageFile>();
+            foreach (string texts in new[] { "Texts_TitleScene", "Texts_Setting" })
+                typeof(Load_LangageFile).GetField(texts, Private).SetValue(file, new TMPro.TextMeshProUGUI[0]);
+            typeof(Load_LangageFile).GetField("langage_Dropdown", Private).SetValue(file, go.AddComponent<TMPro.TMP_Dropdown>());
+            go.SetActive(true);
+            UnityEngine.Host.Frame();
+            Directory.SetCurrentDirectory(folder);
+            Assert.Equal("Restart", Load_LangageFile.list_EndScene[0][0]);
+            Assert.Equal("Heat map", Load_LangageFile.list_HeatMap[0][0]);
+            UnityEngine.Object.Destroy(go);
+            UnityEngine.Host.Frame();
+        }
     }
 
     // The title animation (the host's part, not in the scripts) hides the Sphere; this test does that part itself.
@@ -150,7 +192,7 @@ public class TitleTests
             string reset = Part(shown, 3);
             Assert.Contains("ControlEye " + Tinted, reset);
             Assert.Contains("RacketImage image(Racket_Mouse", reset);
-            Has(reset, "Rapid slider=0", "Gide slider=1", "text slider=1");
+            Has(reset, "Rapid slider=0", "GuideSlider slider=1", "text slider=1");
             Assert.DoesNotContain("DefaultsDialog", reset);
             Assert.Contains("WidthNum \"3\"", Part(shown, 4));
             Assert.Contains("dropdown=0 \"Cube\"", Part(shown, 5));
@@ -163,7 +205,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset Gide 1\nset text 1\nset BackgroundDropdown 1\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset GuideSlider 1\nset text 1\nset BackgroundDropdown 1\n"
                 + "click OptionTab2\nclick WidthPlus\nclick HeightMinus\nset BlockTypeDropdown 1\nset BlockBreakDropdown 2\nshow TargetBlocks0\nshow RacketImage\n");
             Assert.Contains("TargetBlocks0 \"10\"", Part(shown, 0));
             Assert.Contains("RacketImage image(Racket_Step", Part(shown, 1));
@@ -173,7 +215,7 @@ public class TitleTests
             string game = Part(next, 0), block = Part(next, 1);
             Assert.Contains("ControlFieldOfView " + Tinted, game);
             Assert.Contains("RacketImage image(Racket_Step", game);
-            Has(game, "Rapid slider=1", "Gide slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))");
+            Has(game, "Rapid slider=1", "GuideSlider slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))");
             Has(block, "WidthNum \"5\"", "HeightNum \"2\"", "dropdown=1 \"Random presents\"", "dropdown=2 \"Cut in four\"");
             Assert.Contains("Text \" Blocks : 10 / 10\"", Part(next, 2));
             Assert.Equal("", run.Errors);

@@ -31,11 +31,7 @@ public class ValidatorTests
         var validator = new TMP_DigitValidator();
         string text = "";
         int pos = 0;
-        foreach (char ch in "4a2-")
-        {
-            char c = validator.Validate(ref text, ref pos, ch);
-            if (c != 0) text += c;
-        }
+        foreach (char ch in "4a2-") validator.Validate(ref text, ref pos, ch);  // as TMP_InputField: the validator writes the text
         Assert.Equal("42", text);
         Assert.Equal(2, pos);
     }

@@ -15,6 +15,7 @@ namespace TMPro
         {
             if (ch >= '0' && ch <= '9')
             {
+                text += ch;
                 pos += 1;
                 return ch;
             }

@@ -89,8 +89,9 @@ static partial class Scenes
         GameObject fire = Kit.Go("FireEffect", ballGo.transform, typeof(ParticleSystem));
         fire.Add<FireEffects>().Ball = ballGo;
         fire.SetActive(false);
-        // SecretSpeed hides its own object in Start before it looks up its Text, so the Text is on that object.
-        GameObject secretSpeed = Kit.Text("SecretSpeed", hud.transform).gameObject;
+        // SecretSpeed hides its own object in Start before it looks up its child Text.
+        GameObject secretSpeed = Kit.Ui("SecretSpeed", hud.transform);
+        Kit.Text("Text", secretSpeed.transform);
         ball theBall = ballGo.Add<ball>();
         theBall.explosionPrefab = prefabs.blockExplosion;
         theBall.levelMask = 1;
