@@ -34,7 +34,7 @@ public class StagePlayTests
     public void CountdownThenTimerAndHudByOptions()
     {
         using var run = new PlayerRun();
-        string[] s = Shows(run.Play(Accept + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset GuideSlider 1\nset GuideSlider 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
+        string[] s = Shows(run.Play(Accept + In("") + "wait 0.5\nshow HUD\nkey T\nwait 1\n" + In("set text 1\nset Gide 1\nset Gide 0\nset Rapid 1\nclick OptionTab3\nclick HEATOFF\n")
             + "wait 0.5\nshow HUD\n" + string.Concat(Enumerable.Repeat("wait 1\nshow CountDown\n", 4)) + "wait 1\nshow HUD\nwait 2\nshow HUD/TimeCount2\n"));
         Has(s[0], "CountDown \"R  E  A  D  Y  ?\"", "Guide image(", "Heat image(");  // defaults: texts hidden, no power mode
         Lacks(s[0], "Blocks :", "Rapid image(");

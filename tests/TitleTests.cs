@@ -192,7 +192,7 @@ public class TitleTests
             string reset = Part(shown, 3);
             Assert.Contains("ControlEye " + Tinted, reset);
             Assert.Contains("RacketImage image(Racket_Mouse", reset);
-            Has(reset, "Rapid slider=0", "GuideSlider slider=1", "text slider=1");
+            Has(reset, "Rapid slider=0", "Gide slider=1", "text slider=1");
             Assert.DoesNotContain("DefaultsDialog", reset);
             Assert.Contains("WidthNum \"3\"", Part(shown, 4));
             Assert.Contains("dropdown=0 \"Cube\"", Part(shown, 5));
@@ -205,7 +205,7 @@ public class TitleTests
     {
         using (var run = new PlayerRun())
         {
-            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset GuideSlider 1\nset text 1\nset BackgroundDropdown 1\n"
+            string shown = run.Play(Accept + "click SettingsTab\nclick Cancel\nclick ControlFieldOfView\nset Rapid 1\nset Gide 1\nset text 1\nset BackgroundDropdown 1\n"
                 + "click OptionTab2\nclick WidthPlus\nclick HeightMinus\nset BlockTypeDropdown 1\nset BlockBreakDropdown 2\nshow TargetBlocks0\nshow RacketImage\n");
             Assert.Contains("TargetBlocks0 \"10\"", Part(shown, 0));
             Assert.Contains("RacketImage image(Racket_Step", Part(shown, 1));
@@ -215,7 +215,7 @@ public class TitleTests
             string game = Part(next, 0), block = Part(next, 1);
             Assert.Contains("ControlFieldOfView " + Tinted, game);
             Assert.Contains("RacketImage image(Racket_Step", game);
-            Has(game, "Rapid slider=1", "GuideSlider slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))");
+            Has(game, "Rapid slider=1", "Gide slider=1", "text slider=1", "dropdown=1 \"Black\"", "image(ColorSwatch, RGBA(0.000, 0.000, 0.000, 1.000))");
             Has(block, "WidthNum \"5\"", "HeightNum \"2\"", "dropdown=1 \"Random presents\"", "dropdown=2 \"Cut in four\"");
             Assert.Contains("Text \" Blocks : 10 / 10\"", Part(next, 2));
             Assert.Equal("", run.Errors);

@@ -140,7 +140,7 @@ static partial class Scenes
         TitleLabel("PowerModeLabel", game, "Option_PowerMode");
         Slider rapid = TitleSwitch("Rapid", game, option, SettingRepository.GeneralSetting.None);
         TitleLabel("GuideLabel", game, "Option_Guide");
-        Slider guide = TitleSwitch("GuideSlider", game, option, SettingRepository.GeneralSetting.None);
+        Slider guide = TitleSwitch("Gide", game, option, SettingRepository.GeneralSetting.None);
         TitleLabel("BackgroundLabel", game, "Option_Background");
         TMP_Dropdown background = TitleImageDropdown("BackgroundDropdown", game, typeof(BackGroundDropdownItem));
         TitleLabel("TextDisplayLabel", game, "Option_TextDisplay");
@@ -422,7 +422,7 @@ static partial class Scenes
         return button;
     }
 
-    /// <summary>An on/off slider with EnableSlider_Management (Option gives its save key) and its On/Off text;
+    /// <summary>An on/off slider with EnableSlider_Management (its object name is its save key) and its On/Off text;
     /// onValueChanged → Slider_ValueChange, as the option's switches are wired.</summary>
     static Slider TitleSwitch(string name, Transform parent, Option option, SettingRepository.GeneralSetting setting)
     {
