@@ -441,7 +441,7 @@ public class VibemanManager_20200826 : MonoBehaviour
     /// <summary>
     /// The F key restarts the port search.
     /// </summary>
-    private void FixedUpdate()
+    private void Update()
     {
         if (Input.GetKeyUp(KeyCode.F))
         {
