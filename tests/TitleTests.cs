@@ -31,8 +31,7 @@ public class TitleTests
         var go = new UnityEngine.GameObject("Dropdown");
         var dropdown = go.AddComponent<TMPro.TMP_Dropdown>();
         var translation = go.AddComponent<Translation_Dropdown>();
-        typeof(Translation_Dropdown).GetField("Keys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(translation, new[] { "Ball_Red", "Ball_Blue" });
+        typeof(Translation_Dropdown).GetField("Keys", Private).SetValue(translation, new[] { "Ball_Red", "Ball_Blue" });
         translation.Set_Dropdown(Langage.English);
         dropdown.value = 1;
         translation.Set_Dropdown(Langage.Japanese);
