@@ -5,7 +5,7 @@ public class BallHP : MonoBehaviour
     public GameObject explosionParticle;
     public ball H;
     public GameObject[] hp;
-    int a;
+    int shown_NextBall;
     public AudioSource Bomb;
     public AudioSource DropPiano;
     private bool A;
@@ -14,13 +14,13 @@ public class BallHP : MonoBehaviour
 
     void Start()
     {
-        a=H.NextBall;
+        shown_NextBall=H.NextBall;
         PlayerHp();
         
     }
     void Update()
     {
-        if(a!=H.NextBall)
+        if(shown_NextBall!=H.NextBall)
         {
             Bomb.Play();
             DropPiano.Play();
@@ -29,14 +29,14 @@ public class BallHP : MonoBehaviour
             {
             Invoke("RaiseParticle", 2.4f);
             }
-            a=H.NextBall;
+            shown_NextBall=H.NextBall;
         }
     }
     void PlayerHp()
     {
             for (int i = 0;i < hp.Length;i++)
             {
-                if (a+1<= i)
+                if (shown_NextBall+1<= i)
                 {
                     hp[i].SetActive(true);
                 }
@@ -49,7 +49,7 @@ public class BallHP : MonoBehaviour
 
     void Exp()
     {
-        var obj = Instantiate(explosionParticle, hp[a].transform.position, hp[a].transform.rotation);
+        var obj = Instantiate(explosionParticle, hp[shown_NextBall].transform.position, hp[shown_NextBall].transform.rotation);
         Bomb.Play();
 			Destroy(obj, 2);
     }

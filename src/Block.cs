@@ -101,9 +101,9 @@ public class Block : MonoBehaviour
     }
 
     void Test(){
-        MeshRenderer rb = GetComponent<MeshRenderer>();
-        rb.enabled = false;
-        Material mat = new Material(rb.sharedMaterial);
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+        meshRenderer.enabled = false;
+        Material mat = new Material(meshRenderer.sharedMaterial);
         Vector2 tiling = mat.GetTextureScale("_MainTex");
         Debug.Log(mat.name);
         Transform rt = gameObject.transform;
@@ -250,9 +250,9 @@ public class Block : MonoBehaviour
     }
 
     void Bubble_Test(){
-        MeshRenderer rb = GetComponent<MeshRenderer>();
-        rb.enabled = false;
-        Material mat = new Material(rb.sharedMaterial);
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+        meshRenderer.enabled = false;
+        Material mat = new Material(meshRenderer.sharedMaterial);
         Vector2 tiling = mat.GetTextureScale("_MainTex");
         Debug.Log(mat.name);
 

@@ -50,7 +50,7 @@ public class BlockInstance : MonoBehaviour
             column = Option.getcolumn();
 
         if(WhichBlockUse_flag == 0 || WhichBlockUse_flag == 1){
-            Scale = (int)(20 / line);
+            Scale = 20 / line;
             Space = (20f - (Scale * line)) / (line * 2);
             space_z = 1.5f;
         }else if(WhichBlockUse_flag == 2){
@@ -86,7 +86,7 @@ public class BlockInstance : MonoBehaviour
             if(WhichBlockUse_flag == 0 || WhichBlockUse_flag == 1 ){
                 if(Option.break_type == 0 || Option.break_type == 1){
                     GameObject b;
-                    b = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Scale) / 2f, 0, 8 - space_z * i), Quaternion.identity) as GameObject;
+                    b = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Scale) / 2f, 0, 8 - space_z * i), Quaternion.identity);
                     b.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                     b.transform.localEulerAngles = new Vector3(0, 180, 0);
                     for (j = 1; j < line; j++)
@@ -97,13 +97,13 @@ public class BlockInstance : MonoBehaviour
                             random = UnityEngine.Random.Range(1, 5);
                         }
                         GameObject a;
-                        a = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Space * 2) * j + (Scale) * j + Scale / 2f, 0, 8 - space_z * i), Quaternion.identity) as GameObject;
+                        a = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Space * 2) * j + (Scale) * j + Scale / 2f, 0, 8 - space_z * i), Quaternion.identity);
                         a.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(a, new Vector2(Scale, 1));
                         a.transform.localEulerAngles = new Vector3(0, 180, 0);
                     }
                 }else{
                     GameObject b;
-                    b = Instantiate(four_cut_blocks, new Vector3(-10 + (Space) + (Scale) / 2f, 0, 8 - space_z * i), Quaternion.identity) as GameObject;
+                    b = Instantiate(four_cut_blocks, new Vector3(-10 + (Space) + (Scale) / 2f, 0, 8 - space_z * i), Quaternion.identity);
                     if(WhichBlockUse_flag == 0){
                         b.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                         b.transform.localEulerAngles = new Vector3(0, 180, 0);
@@ -116,7 +116,7 @@ public class BlockInstance : MonoBehaviour
                             random = UnityEngine.Random.Range(1, 5);
                         }
                         GameObject a;
-                        a = Instantiate(four_cut_blocks, new Vector3(-10 + (Space) + (Space * 2) * j + (Scale) * j + Scale / 2f, 0, 8 - space_z * i), Quaternion.identity) as GameObject;
+                        a = Instantiate(four_cut_blocks, new Vector3(-10 + (Space) + (Space * 2) * j + (Scale) * j + Scale / 2f, 0, 8 - space_z * i), Quaternion.identity);
                         if(WhichBlockUse_flag == 0){
                             a.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(a, new Vector2(Scale, 1));
                             a.transform.localEulerAngles = new Vector3(0, 180, 0);
@@ -126,27 +126,27 @@ public class BlockInstance : MonoBehaviour
             }else if(WhichBlockUse_flag == 2){
                 if(Option.break_type == 0 || Option.break_type == 1){
                     GameObject b;
-                    b = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Scale_R) / 2, 0, 8.25f - space_z -(space_z + Scale_R) * i), Quaternion.identity) as GameObject;
+                    b = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Scale_R) / 2, 0, 8.25f - space_z -(space_z + Scale_R) * i), Quaternion.identity);
                     b.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                     b.transform.localEulerAngles = new Vector3(0, 180, 0);
                     for (j = 1; j < line; j++)
                     {
                         random = 6;
                         GameObject a;
-                        a = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Space * 2) * j + (Scale_R) * j + (Scale_R) / 2, 0, 8.25f - space_z - (space_z + Scale_R) * i), Quaternion.identity) as GameObject;
+                        a = Instantiate(blocks[random], new Vector3(-10 + (Space) + (Space * 2) * j + (Scale_R) * j + (Scale_R) / 2, 0, 8.25f - space_z - (space_z + Scale_R) * i), Quaternion.identity);
                         a.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                         a.transform.localEulerAngles = new Vector3(0, 180, 0);
                     }
                 }else{
                     GameObject b;
-                    b = Instantiate(four_cut_sphere, new Vector3(-10 + (Space) + (Scale_R) / 2, 0, 8.25f - space_z -(space_z + Scale_R) * i), Quaternion.identity) as GameObject;
+                    b = Instantiate(four_cut_sphere, new Vector3(-10 + (Space) + (Scale_R) / 2, 0, 8.25f - space_z -(space_z + Scale_R) * i), Quaternion.identity);
                     b.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                     b.transform.localEulerAngles = new Vector3(0, 180, 0);
                     for (j = 1; j < line; j++)
                     {
                         random = 6;
                         GameObject a;
-                        a = Instantiate(four_cut_sphere, new Vector3(-10 + (Space) + (Space * 2) * j + (Scale_R) * j + (Scale_R) / 2, 0, 8.25f - space_z - (space_z + Scale_R) * i), Quaternion.identity) as GameObject;
+                        a = Instantiate(four_cut_sphere, new Vector3(-10 + (Space) + (Space * 2) * j + (Scale_R) * j + (Scale_R) / 2, 0, 8.25f - space_z - (space_z + Scale_R) * i), Quaternion.identity);
                         a.GetComponent<MeshRenderer>().material = FourCutBlock_Materials(b, new Vector2(Scale, 1));
                         a.transform.localEulerAngles = new Vector3(0, 180, 0);
                     }
@@ -162,7 +162,7 @@ public class BlockInstance : MonoBehaviour
         else 
         {
             Instantiate(Object[Option.Start_Stage_A], Object[Option.Start_Stage_A].transform.position, Object[Option.Start_Stage_A].transform.rotation);
-            line = (int)new_object_num[Option.Start_Stage_A];
+            line = new_object_num[Option.Start_Stage_A];
             column = 1;
         }
     }

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class Camera_Select : MonoBehaviour
 {
     public static bool first = true;
-    static bool D = true;
+    static bool main_view = true;
 
     [SerializeField] GameObject Second_Camera;
     [SerializeField] Light[] light;
@@ -18,20 +18,20 @@ public class Camera_Select : MonoBehaviour
         {
             if (!first)
             {
-                D = false;
+                main_view = false;
                 first = true;
             }
-            Camera_Change(D);
+            Camera_Change(main_view);
         }
         else
         {
             if (!first)
             {
-                D = true;
+                main_view = true;
                 first = true;
             }
 
-            Camera_Change(D);
+            Camera_Change(main_view);
         }
     }
 
@@ -39,15 +39,15 @@ public class Camera_Select : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.S))
         {
-            if (D == true)
+            if (main_view == true)
             {
-                D = false;
+                main_view = false;
             }
             else
             {
-                D = true;
+                main_view = true;
             }
-            Camera_Change(D);
+            Camera_Change(main_view);
             audio.PlayOneShot(audio.clip);
         }
     }

@@ -27,10 +27,10 @@ public class FourCut_Block : MonoBehaviour
             }
 
 
-            MeshRenderer kome = GetComponent<MeshRenderer>();
-            kome.enabled = false;
+            MeshRenderer mesh_Renderer = GetComponent<MeshRenderer>();
+            mesh_Renderer.enabled = false;
 
-            var zentai = new Material(kome.sharedMaterial);
+            var zentai = new Material(mesh_Renderer.sharedMaterial);
             Vector2 anbai = zentai.GetTextureScale("_MainTex");
             if (!Option.select_stage)
             {

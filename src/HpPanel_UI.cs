@@ -5,15 +5,15 @@ public class HpPanel_UI : MonoBehaviour
     public ball H;
     public RectTransform Hppanels_UI;
     public static int a=-1;
-    int b;
+    int shown_a;
     public static int d;
     void Start()
     {
-        b=-2;
+        shown_a=-2;
 
-        if(b!=a)
+        if(shown_a!=a)
         {
-            b=a;
+            shown_a=a;
             PlayerHp();
         }
     }
@@ -21,9 +21,9 @@ public class HpPanel_UI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(b!=a)
+        if(shown_a!=a)
         {
-            b=a;
+            shown_a=a;
             Invoke("PlayerHp", 4.5f);
         }   Debug.Log("Next HP" + a);
 

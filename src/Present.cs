@@ -20,11 +20,9 @@ public class Present : MonoBehaviour
     {
         if(collision.gameObject.tag == "ball")
         {
-            Vector3 Ball_Point = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-            Vector3 Ball_Size = transform.localScale;
-            // Spawns at this object's position, despite the name, turned -90° on X; the object
+            // Spawns at this object's position, turned -90° on X; the object
             // then removes itself, so it triggers only once.
-            Instantiate(kirakiraParticle, new Vector3(Ball_Point.x, Ball_Point.y, Ball_Point.z), Quaternion.Euler(new Vector3(-90, 0, 0)));
+            Instantiate(kirakiraParticle, transform.position, Quaternion.Euler(new Vector3(-90, 0, 0)));
 
             Destroy(this.gameObject);
         }

@@ -51,8 +51,8 @@ public class Racket : MonoBehaviour
         game_flag = Option.OneSwich_flag;
         if (game_flag == 1)
         {
-            GameObject Racket = (GameObject)Resources.Load("FutureRacket");
-            FutureRacket = Instantiate(Racket, new Vector3(0, 0, -9), Quaternion.Euler(0f, 0f, 0f));
+            GameObject futureRacketPrefab = (GameObject)Resources.Load("FutureRacket");
+            FutureRacket = Instantiate(futureRacketPrefab, new Vector3(0, 0, -9), Quaternion.Euler(0f, 0f, 0f));
         }
        
     }
@@ -101,8 +101,6 @@ public class Racket : MonoBehaviour
         else
         {
             RacketMove();
-
-            Vector3 s = transform.localScale;
 
             if (Input.GetKey(KeyCode.RightArrow))
             {
@@ -254,7 +252,6 @@ public class Racket : MonoBehaviour
 
 
         Pre = move_spase * 2 / Mom;
-        Vector3 l = transform.localScale;
         transform.localScale = new Vector3(Pre, 1f, 0.5f);
 
         Pos = transform.position;

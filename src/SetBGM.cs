@@ -12,17 +12,17 @@ public class SetBGM : MonoBehaviour
 
     public void AudioChange()
     {
-        int aa = 0;
+        int bgm_entry = 0;
         if (!Option.select_stage)
         {
-            aa = 1;
+            bgm_entry = 1;
         }
         else
         {
-            aa = 2;
+            bgm_entry = 2;
         }
 
-        audiosource.clip = Selected_BGM.SetAudioClip(aa);
+        audiosource.clip = Selected_BGM.SetAudioClip(bgm_entry);
 
         if (audiosource.clip == null)
         {

@@ -11,7 +11,7 @@ public class TimeCount2 : MonoBehaviour
 	void Start()
 	{
 		Debug.Log(Starttime.times);
-		Debug.Log((float)Add.add);
+		Debug.Log(Add.add);
 		time = 0;
 		Text = GetComponentInChildren<Text> ();
 	}
@@ -22,25 +22,25 @@ public class TimeCount2 : MonoBehaviour
 			time += Time.deltaTime;
 			int minute = (int)time / 60;
 			int second = (int)time % 60;
-			string sec;
+			string min;
 			if (minute < 10)
 			{
-				sec = "0" + minute.ToString();
+				min = "0" + minute.ToString();
 			}
 			else
 			{
-				sec = minute.ToString();
+				min = minute.ToString();
 			}
-			string min;
+			string sec;
 			if (second < 10)
 			{
-				min = "0" + second.ToString();
+				sec = "0" + second.ToString();
 			}
 			else
 			{
-				min = second.ToString();
+				sec = second.ToString();
 			}
-			Text.text = "Time " + sec + ":" + min;
+			Text.text = "Time " + min + ":" + sec;
 		}
 	}
 }

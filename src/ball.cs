@@ -79,7 +79,6 @@ public class ball : MonoBehaviour
         myTransform=transform;
        Pause=true;
 
-       int a =(int)Starttime.times;
        secletspeed=0;
        @add = 0;
        speed = BlockNumber.Speed();
@@ -119,7 +118,6 @@ public class ball : MonoBehaviour
     {
         pos = myTransform.position;
         Rigidbody r= transform.GetComponent<Rigidbody>(); 
-        Vector3 velocity = r.velocity;
         vec=r.velocity*10000f;
 
         if(Input.GetKeyDown(KeyCode.UpArrow))
@@ -262,7 +260,6 @@ public class ball : MonoBehaviour
             if(supermode_flag)
             {
                 Debug.Log("rapid");
-                vec=new Vector3(vec.x,vec.y,vec.z);
                 r.velocity = vec/10000f;
             }
 
@@ -279,9 +276,9 @@ public class ball : MonoBehaviour
             foreach(ContactPoint contact in collision)
             {
                 Vector3 hitPos = contact.point;
-                var racket_pos=collision.gameObject.transform;
-                Vector3 objectPos = racket_pos.position;
-                Vector3 objectScale=racket_pos.localScale;
+                var racket_transform=collision.gameObject.transform;
+                Vector3 objectPos = racket_transform.position;
+                Vector3 objectScale=racket_transform.localScale;
                 Vector3 objectLeft   = new Vector3(objectPos.x-objectScale.x/2,objectPos.y,objectPos.z);
                 Vector3 objectRight  = new Vector3(objectPos.x+objectScale.x/2,objectPos.y,objectPos.z);
                 Vector3 objectTop    = new Vector3(objectPos.x,objectPos.y,objectPos.z+objectScale.z/2);
@@ -294,8 +291,8 @@ public class ball : MonoBehaviour
 
                 if(Racket.halfsphere_flag==false)
                 {
-                float racket_density=objectScale.x*0.2f/2;
-                if(objectPos.x-racket_density<hitPos.x && hitPos.x<objectPos.x+racket_density)
+                float rapid_area=objectScale.x*0.2f/2;
+                if(objectPos.x-rapid_area<hitPos.x && hitPos.x<objectPos.x+rapid_area)
                 {
                     if(rapidsystem_flag)
                     {
@@ -351,7 +348,7 @@ public class ball : MonoBehaviour
         if(collision.gameObject.tag=="Rightwall" || collision.gameObject.tag == "Leftwall")
         {
             Vector3 hitpos;
-            Vector3 score1 = new Vector3(0, 0, 0);
+            Vector3 rot = new Vector3(0, 0, 0);
             Debug.Log("接触");
             //横の吸収。
             if(vec.x > 0 && vec.x < mindata)
@@ -369,12 +366,12 @@ public class ball : MonoBehaviour
                 hitpos = contact.point;
                 if(hitpos.x>0)
                 {
-                    score1.y=-90;
+                    rot.y=-90;
                 }
                 else{
-                    score1.y=90;
+                    rot.y=90;
                 }
-                Instantiate(explosionParticle,hitpos,Quaternion.Euler(score1));
+                Instantiate(explosionParticle,hitpos,Quaternion.Euler(rot));
             }
             vec= new Vector3(-vec.x, vec.y, vec.z);
             rb.velocity = vec/10000f; 
@@ -385,7 +382,7 @@ public class ball : MonoBehaviour
         {
             //縦の吸収。
             Vector3 hitpos;
-            Vector3 score1 = new Vector3(0, 0, 0);
+            Vector3 rot = new Vector3(0, 0, 0);
             Debug.Log("接触");
             if(vec.x > 0 && vec.x < mindata)
             {
@@ -405,9 +402,9 @@ public class ball : MonoBehaviour
                 hitpos = contact.point;
                 if(hitpos.z>0)
                 {
-                    score1.y=180;
+                    rot.y=180;
                 }
-                Instantiate(explosionParticle,hitpos,Quaternion.Euler(score1));
+                Instantiate(explosionParticle,hitpos,Quaternion.Euler(rot));
             }
             vec=new Vector3(vec.x, vec.y, -vec.z);
             rb.velocity =  vec/10000f;

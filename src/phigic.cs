@@ -19,9 +19,9 @@ public class phigic : MonoBehaviour
         Vector3 Fracketpos = Racket.transform.position;
         Vector3 tRacketpos = new Vector3(Fracketpos.x, Fracketpos.y, Fracketpos.z + 0.25f);
 
-        Rigidbody a = ball.transform.GetComponent<Rigidbody>();
+        Rigidbody rb = ball.transform.GetComponent<Rigidbody>();
 
-        moveDir = a.velocity.normalized;
+        moveDir = rb.velocity.normalized;
 
         Vector3 d = ball.transform.position + moveDir * speed - tRacketpos;
         float h = Vector3.Dot(d, new Vector3(0f,0f,1f));
