@@ -117,7 +117,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 // Muting writes -80 dB to the mixer but leaves mixer_volume as saved, so a later
                 // unmute can restore the level.
                 ap_1.flag_change(true);
-                float value = (float)volume / 100;
+                float value = volume / 100;
                 // Maps the 0–100 scale to decibels as sqrt(v/100)*80-80, so 100 gives 0 dB, 25
                 // gives -40 dB and 0 gives -80 dB.
                 float value_std = Mathf.Sqrt(value) * 80 - 80;
@@ -137,9 +137,9 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 }
                 SaveGame.Save<AudioProfile>(saveProfileName + ap_1.mixer_name, ap_1);
                 AudioProfile ap_2 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[1]);
-                float iv = ap_2.mixer_volume;
+                float volume_2 = ap_2.mixer_volume;
                 ap_2.flag_change(false);
-                float value_2 = (float)iv / 100;
+                float value_2 = volume_2 / 100;
                 float newValue_2 = Mathf.Sqrt(value_2) * 80 - 80;
                 Debug.Log("set_value" + value_2.ToString());
                 bool received = audiomixer.SetFloat(ap_2.mixer_name, newValue_2);
@@ -172,7 +172,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 // Unmuting restores the level saved before the mute.
                 volume = ap_1.mixer_volume;
                 ap_1.flag_change(false);
-                float value = (float)volume / 100;
+                float value = volume / 100;
                 float value_std = Mathf.Sqrt(value) * 80 - 80;
                 Debug.Log("set_value" + value.ToString());
                 bool received = audiomixer.SetFloat(ap_1.mixer_name, value_std);
@@ -190,7 +190,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 AudioProfile ap_2 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[1]);
                 float vol = 0;
                 ap_2.flag_change(true);
-                float value_2 = (float)vol / 100;
+                float value_2 = vol / 100;
                 float newValue_2 = Mathf.Sqrt(value_2) * 80 - 80;
                 Debug.Log("set_value" + value_2.ToString());
                 bool b = audiomixer.SetFloat(ap_2.mixer_name, newValue_2);
@@ -223,7 +223,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 AudioProfile ap_1 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[0]);
                 volume = 0;
                 ap_1.flag_change(true);
-                float value = (float)volume / 100;
+                float value = volume / 100;
                 float value_std = Mathf.Sqrt(value) * 80 - 80;
                 Debug.Log("set_value" + value.ToString());
                 bool b = audiomixer.SetFloat(ap_1.mixer_name, value_std);
@@ -241,7 +241,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 AudioProfile ap_2 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[1]);
                 float vol = 0;
                 ap_2.flag_change(true);
-                float value_2 = (float)vol / 100;
+                float value_2 = vol / 100;
                 float newValue_2 = Mathf.Sqrt(value_2) * 80 - 80;
                 Debug.Log("set_value" + value_2.ToString());
                 bool received = audiomixer.SetFloat(ap_2.mixer_name, newValue_2);
@@ -273,7 +273,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 AudioProfile ap_1 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[0]);
                 volume = ap_1.mixer_volume;
                 ap_1.flag_change(false);
-                float value = (float)volume / 100;
+                float value = volume / 100;
                 float value_std = Mathf.Sqrt(value) * 80 - 80;
                 Debug.Log("set_value" + value.ToString());
                 bool b = audiomixer.SetFloat(ap_1.mixer_name, value_std);
@@ -291,7 +291,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
                 AudioProfile ap_2 = SaveGame.Load<AudioProfile>(saveProfileName + mixName_static[1]);
                 float volume2 = ap_2.mixer_volume;
                 ap_2.flag_change(false);
-                float value2 = (float)volume2 / 100;
+                float value2 = volume2 / 100;
                 float value_std2 = Mathf.Sqrt(value2) * 80 - 80;
                 Debug.Log("set_value" + value2.ToString());
                 bool received = audiomixer.SetFloat(ap_2.mixer_name, value_std2);
@@ -436,7 +436,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
             // While muted, slider moves do not overwrite the stored level.
             if (!ap.mixer_mute)
             {
-                ap.volume_change((float)slider.value); // APの値統一
+                ap.volume_change(slider.value); // APの値統一
             }
 
             SaveGame.Save<AudioProfile>(audioprofile + ap.mixer_name, ap);
@@ -510,7 +510,7 @@ public class AudioSetting_Canvas : MonoBehaviour {
 
             // Assumes a 0–100 slider. A negative value would make Sqrt return NaN, and a value
             // above 100 gives more than 0 dB.
-            float value = (float)slider.value / 100;
+            float value = slider.value / 100;
             float newValue = Mathf.Sqrt(value) * 80 - 80;
             Debug.Log("set_value" + value.ToString());
             bool b = AudioSetting_Canvas.audiomixer.SetFloat(ap.mixer_name, newValue);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class BackGroundDropdownItem : MonoBehaviour
 {
-    static Color[] eight_colors = {
+    static Color[] colors = {
         new Color(0, 1, 0),
         new Color(0, 0, 0)};
 
@@ -15,6 +15,6 @@ public class BackGroundDropdownItem : MonoBehaviour
         Image[] image = GetComponentsInChildren<Image>();
         int length = image.Length - 1;
         Debug.Log("item image length: " + (length + 1));
-        image[length].color = eight_colors[num];//PanelはLength=1で最後なので配列の最後にカラーを変更するため、ーにする
+        image[length].color = colors[num];//PanelはLength=1で最後なので配列の最後にカラーを変更するため、ーにする
     }
 }

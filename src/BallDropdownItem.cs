@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class BallDropdownItem : MonoBehaviour
 {
-    static Color[] eight_colors = {
+    static Color[] colors = {
         new Color(255/255f, 0/255f, 0/255f),
         new Color(255/255f, 255/255f, 255/255f), 
         new Color(0/255f, 0/255f, 255/255f), 
@@ -20,7 +20,7 @@ public class BallDropdownItem : MonoBehaviour
         Image[] image = GetComponentsInChildren<Image>();
         int length = image.Length - 1;
         Debug.Log("item image length: " + (length + 1));
-        image[length].color = eight_colors[num];//PanelはLength=1で最後なので配列の最後にカラーを変更するため、ーにする
+        image[length].color = colors[num];//PanelはLength=1で最後なので配列の最後にカラーを変更するため、ーにする
         return;
     }
 }

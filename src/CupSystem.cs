@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using static CupSystem;
 
 public class CupSystem : MonoBehaviour
 {

@@ -10,16 +10,16 @@ public class EnableSlider_Management : MonoBehaviour
     public int value { get; private set; }
     [SerializeField] private Slider enable_Slider;
     [SerializeField] TextMeshProUGUI enable_Txt;
-    string name="";
+    string key="";
 
     void Start()
     {
         enable_Slider.minValue = 0; enable_Slider.maxValue = 1; enable_Slider.wholeNumbers = true;
     }
 
-    public void Slider_Init(string name)
+    public void Slider_Init(string key)
     {
-        this.name = name;
+        this.key = key;
 
         if (value_GeneralSetting != 0)
         {
@@ -27,7 +27,7 @@ public class EnableSlider_Management : MonoBehaviour
         }
         else
         {
-            value = SaveGame.Load<int>(name, 0);
+            value = SaveGame.Load<int>(key, 0);
         }
 
         enable_Slider.value = value;
@@ -60,7 +60,7 @@ public class EnableSlider_Management : MonoBehaviour
         }
         else
         {
-            SaveGame.Save<int>(name, value);
+            SaveGame.Save<int>(key, value);
         }
     }
 

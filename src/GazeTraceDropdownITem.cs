@@ -27,9 +27,9 @@ public class GazeTraceDropdownITem : MonoBehaviour
     void Start()
     {
         Debug.Log("item name:" + this.gameObject.name.Split('m')[1].Substring(1,1));
-        int job_row_num = System.Int32.Parse(this.gameObject.name.Split('m')[1].Substring(1,1));
+        int color_num = System.Int32.Parse(this.gameObject.name.Split('m')[1].Substring(1,1));
         Image[] item_images = this.GetComponentsInChildren<Image>();
         Debug.Log("item image length: " + item_images.Length);
-        item_images[item_images.Length-1].color = eight_colors[job_row_num];
+        item_images[item_images.Length-1].color = eight_colors[color_num];
     }
 }

@@ -110,7 +110,7 @@ public class HighlightNearestFace : MonoBehaviour
         }
 
         // Shared vertices count once; a quad with four distinct indices averages four positions.
-        float ind = (float)face.distinctIndices.Length;
+        float ind = face.distinctIndices.Length;
 
         center.x /= ind;
         center.y /= ind;

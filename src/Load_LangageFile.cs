@@ -83,7 +83,7 @@ public class Load_LangageFile : MonoBehaviour
                 var readLine = streamReader.ReadLine();
                 if(readLine.StartsWith("#")&&!readLine.StartsWith("##"))
                 {
-                    if(readLine=="#3DG01,")
+                    if(readLine=="#"+Game_Name+",")
                     {
                         correct_page=true;
                         readLine=streamReader.ReadLine();

@@ -69,8 +69,6 @@ public class Localize : MonoBehaviour
         Key_English = key[1];
         Key_Japanese = key[2];
 
-        string debug = "";
-
         for (int i = 1; i < file_content.Length; i++)
         {
             // Rows starting with "#" are comments and are skipped.
@@ -89,7 +87,6 @@ public class Localize : MonoBehaviour
                 // For a repeated row key only the first row is kept.
                 if (!_localizeData.ContainsKey(row[0]))
                 {
-                    debug += row[0] + ",";
                     _localizeData.Add(row[0], localizeDic);
                 }
             }

@@ -479,7 +479,7 @@ public class Option : MonoBehaviour
     private void PowerMode_Init()
     {
         Rapid = SaveGame.Load<int>("Rapid", 0);
-        EnableSlider_Management EnableSliderold = powermodeEnable_Slider.GetComponent<EnableSlider_Management>();
+        EnableSlider_Management enableSlider = powermodeEnable_Slider.GetComponent<EnableSlider_Management>();
 
         powermodeEnable_Slider.onValueChanged.AddListener(
        (float _) =>
@@ -487,7 +487,7 @@ public class Option : MonoBehaviour
            Rapid = (int)powermodeEnable_Slider.value;
        }
        );
-        EnableSliderold.Slider_Init("Rapid");
+        enableSlider.Slider_Init("Rapid");
     }
 
     // オブジェクトブロックの形状やプレイヤーブロックの装飾の初期化 〜Block Shape / Block Breaking Effects〜
@@ -675,14 +675,14 @@ public class Option : MonoBehaviour
         );
 
         Trail_Color = SaveGame.Load<int>("trail", 1);
-        EnableSlider_Management EnableSliderold = ballTrailEnable_Slider.GetComponent<EnableSlider_Management>();
+        EnableSlider_Management enableSlider = ballTrailEnable_Slider.GetComponent<EnableSlider_Management>();
         ballTrailEnable_Slider.onValueChanged.AddListener(
         (float _) =>
         {
             Trail_Color = (int)ballTrailEnable_Slider.value;
         }
         );
-        EnableSliderold.Slider_Init("trail");
+        enableSlider.Slider_Init("trail");
     }
 
     // 選択した色に従ってオブジェクトボールの色を変更する
@@ -751,7 +751,7 @@ public class Option : MonoBehaviour
     private void RacketSomething_Init()
     {
         Guide = SaveGame.Load<int>("Gide", 1);
-        EnableSlider_Management EnableSliderold = racketGuideEnable_Slider.GetComponent<EnableSlider_Management>();
+        EnableSlider_Management enableSlider = racketGuideEnable_Slider.GetComponent<EnableSlider_Management>();
 
         racketGuideEnable_Slider.onValueChanged.AddListener(
         (float _) =>
@@ -759,7 +759,7 @@ public class Option : MonoBehaviour
             Guide = (int)racketGuideEnable_Slider.value;
         }
         );
-        EnableSliderold.Slider_Init("Gide");
+        enableSlider.Slider_Init("Gide");
     }
 
     // 制御情報に表示されている背景テキストの色や有効無効の制御 〜Background / Text Display〜
@@ -798,14 +798,14 @@ public class Option : MonoBehaviour
             backgroundColor_Dropdown.captionImage.color = colors[backgroundColor_Dropdown.value];
         }
         );
-        EnableSlider_Management EnableSliderold = backgroundTextEnable_Slider.GetComponent<EnableSlider_Management>();
+        EnableSlider_Management enableSlider = backgroundTextEnable_Slider.GetComponent<EnableSlider_Management>();
         backgroundTextEnable_Slider.onValueChanged.AddListener(
         (float _) =>
         {
             SaveGame.Save<float>("text", backgroundTextEnable_Slider.value);
         }
         );
-        EnableSliderold.Slider_Init("text");
+        enableSlider.Slider_Init("text");
     }
 
     // 日本語⇔英語を変換する
@@ -857,7 +857,7 @@ public class Option : MonoBehaviour
             new Color(1.0f, 1.0f, 1.0f)
         };
 
-        EnableSlider_Management EnableSliderold = gazeTraceEnable_Slider.GetComponent<EnableSlider_Management>();
+        EnableSlider_Management enableSlider = gazeTraceEnable_Slider.GetComponent<EnableSlider_Management>();
         gazeTraceEnable_Slider.onValueChanged.AddListener(
          (float _) =>
          {
@@ -873,7 +873,7 @@ public class Option : MonoBehaviour
              FindObjectOfType<GazeLinkLine_Create>().StateReset_Method();
          }
         );
-        EnableSliderold.Slider_Init("gazeTraceEnable_Key");
+        enableSlider.Slider_Init("gazeTraceEnable_Key");
 
         gazeTraceTime_Slider.minValue = 1f;
         gazeTraceTime_Slider.maxValue = 10f;

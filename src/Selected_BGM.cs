@@ -87,15 +87,15 @@ public class Selected_BGM : MonoBehaviour
     {
         DirectoryInfo di = new DirectoryInfo(Application.dataPath + BGM_PATH);
 
-        List<FileInfo> fileinfo = new List<FileInfo>();
-        fileinfo.AddRange(di.GetFiles("*.mp3"));
+        List<FileInfo> mp3_fileinfo = new List<FileInfo>();
+        mp3_fileinfo.AddRange(di.GetFiles("*.mp3"));
 
-        foreach (var f in fileinfo)
+        foreach (var f in mp3_fileinfo)
         {
             yield return StartCoroutine(Convert_mp3_to_wav(Path.GetFileNameWithoutExtension(f.Name)));
         }
 
-        foreach (var finfo in fileinfo)
+        foreach (var finfo in mp3_fileinfo)
         {
             if ((finfo.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
@@ -104,11 +104,11 @@ public class Selected_BGM : MonoBehaviour
             finfo.Delete();
         }
 
-        List<FileInfo> fileInfo = new List<FileInfo>();
-        fileInfo.AddRange(di.GetFiles("*.wav"));
-        fileInfo.Sort((x, y) => x.Name.CompareTo(y.Name));        
+        List<FileInfo> wav_fileinfo = new List<FileInfo>();
+        wav_fileinfo.AddRange(di.GetFiles("*.wav"));
+        wav_fileinfo.Sort((x, y) => x.Name.CompareTo(y.Name));        
 
-        foreach (FileInfo f in fileInfo)
+        foreach (FileInfo f in wav_fileinfo)
         {
             string path = "File://" + f;
             WWW www = new WWW(path);
@@ -123,7 +123,7 @@ public class Selected_BGM : MonoBehaviour
 
     IEnumerator CreateBGMEntry()
     {
-        List<string> num_list = sceneBGMEntry.ToList<string>();
+        List<string> sceneEntry_list = sceneBGMEntry.ToList<string>();
 
         foreach (string name in sceneBGMEntry)
         {
@@ -159,8 +159,8 @@ public class Selected_BGM : MonoBehaviour
                 //bgm名を保存
                 SaveGame.Save(bgm_name_data + name, drp.captionText.text);
 
-                Debug.Log(bgm_name_data + "-> " + drp.captionText.text + ":" + num_list.IndexOf(name));
-                StartCoroutine(TestBGM_Play(num_list.IndexOf(name), drp.value));
+                Debug.Log(bgm_name_data + "-> " + drp.captionText.text + ":" + sceneEntry_list.IndexOf(name));
+                StartCoroutine(TestBGM_Play(sceneEntry_list.IndexOf(name), drp.value));
             });
 
             bgmDropdownValue_List.Add(drp.value);
@@ -205,11 +205,11 @@ public class Selected_BGM : MonoBehaviour
     {
         defaltbgm_audiosource.Stop();//DefaltBGM(Canvasのついているオブジェクトで再生されているもの）は止めて、
 
-        var r = SetAudioClip(0);
+        var title_clip = SetAudioClip(0);
         if (titlebgm_audiosource != null)
         {
             titlebgm_audiosource.Stop();
-            titlebgm_audiosource.clip = r;
+            titlebgm_audiosource.clip = title_clip;
             titlebgm_audiosource.Play();//再セットして再生
         }
     }

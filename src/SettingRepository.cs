@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using UnityEngine;
-using static SettingRepository;
 
 public class SettingRepository : MonoBehaviour
 {

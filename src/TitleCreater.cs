@@ -10,24 +10,24 @@ public class TitleCreater : MonoBehaviour {
     private Camera[] Camera;
     [SerializeField]
     private RawImage[] raw_image;
-    private const float k = 15;
-    private float f;
+    private const float fade_Steps = 15;
+    private float fade_Step;
     private bool which;
     // Use this for initialization
     void Start () {
         which = false;
         Debug.Log("Here"+Option.Start_Stage.ToString());
-        Vector3 a = Unlimited_Base.transform.position;
-        Vector3 b = Unlimited_Base.transform.eulerAngles;
+        Vector3 base_Position = Unlimited_Base.transform.position;
+        Vector3 base_Angles = Unlimited_Base.transform.eulerAngles;
         // Adds one copy per start stage, each 21 units higher. The y tilt alternates by +1 and -1 degrees.
         for(int i = 0; i < Option.Start_Stage; i++)
         {
-            Instantiate(Unlimited_Base, new Vector3(a.x, a.y + 21 * i, a.z), Quaternion.Euler(b.x,b.y + Mathf.Pow(-1,i) * 1,b.z));
+            Instantiate(Unlimited_Base, new Vector3(base_Position.x, base_Position.y + 21 * i, base_Position.z), Quaternion.Euler(base_Angles.x,base_Angles.y + Mathf.Pow(-1,i) * 1,base_Angles.z));
         }
-        // f is the fade step from 0 to k. Starting at 1 or 14 by pointer side makes the first fade
-        // take 14 steps or 1.
-        if (Input.mousePosition.x > Screen.width / 2) f = 1f;
-        else f = 14f;
+        // fade_Step runs from 0 to fade_Steps. Starting at 1 or 14 by pointer side makes the first
+        // fade take 14 steps or 1.
+        if (Input.mousePosition.x > Screen.width / 2) fade_Step = 1f;
+        else fade_Step = 14f;
         Which = true;
 	}
     public bool Which
@@ -41,54 +41,56 @@ public class TitleCreater : MonoBehaviour {
         // a full fade takes 15 ticks.
         if (Which == true)
         {
-            if (f < k)
+            if (fade_Step < fade_Steps)
             {
-                f++;
-                // Image 0 gets alpha f/k and image 1 the rest, so f=5 gives 0.33 and 0.67.
-                raw_image[0].color = new Color(1, 1, 1, f / k);
-                raw_image[1].color = new Color(1, 1, 1, (k - f) / k);
+                fade_Step++;
+                // Image 0 gets alpha fade_Step/fade_Steps and image 1 the rest, so step 5 gives 0.33
+                // and 0.67.
+                raw_image[0].color = new Color(1, 1, 1, fade_Step / fade_Steps);
+                raw_image[1].color = new Color(1, 1, 1, (fade_Steps - fade_Step) / fade_Steps);
             }
            
         }
         else
         {
-            if (f > 0)
+            if (fade_Step > 0)
             {
-                f--;
-                raw_image[0].color = new Color(1, 1, 1, f / k);
-                raw_image[1].color = new Color(1, 1, 1, (k - f) / k);
+                fade_Step--;
+                raw_image[0].color = new Color(1, 1, 1, fade_Step / fade_Steps);
+                raw_image[1].color = new Color(1, 1, 1, (fade_Steps - fade_Step) / fade_Steps);
              
             }
         }
     }
     /// <summary>
-    /// Advances one step per frame until f equals k exactly, so f must start below k.
+    /// Advances one step per frame until fade_Step equals fade_Steps exactly, so it must start
+    /// below fade_Steps.
     /// </summary>
     public IEnumerator Camera_Change_0()
     {
         do
         {
-            f++;
-            raw_image[0].color = new Color(1, 1, 1, f / k);
-            raw_image[1].color = new Color(1, 1, 1, (k - f) / k);
+            fade_Step++;
+            raw_image[0].color = new Color(1, 1, 1, fade_Step / fade_Steps);
+            raw_image[1].color = new Color(1, 1, 1, (fade_Steps - fade_Step) / fade_Steps);
             yield return null;
         }
-        while (f != k);
+        while (fade_Step != fade_Steps);
         
     }
     /// <summary>
-    /// Counts down one step per frame until f is exactly 0, so f must start above 0.
+    /// Counts down one step per frame until fade_Step is exactly 0, so it must start above 0.
     /// </summary>
     public IEnumerator Camera_Change_1()
     {
         do
         {
-            f--;
-            raw_image[0].color = new Color(1, 1, 1, f / k);
-            raw_image[1].color = new Color(1, 1, 1, (k - f) / k);
+            fade_Step--;
+            raw_image[0].color = new Color(1, 1, 1, fade_Step / fade_Steps);
+            raw_image[1].color = new Color(1, 1, 1, (fade_Steps - fade_Step) / fade_Steps);
             yield return null;
         }
-        while (f != 0);
+        while (fade_Step != 0);
     }
 
 }

@@ -35,21 +35,21 @@ public class Translation_Dropdown : MonoBehaviour
     {
         dropdown = GetComponent<TMP_Dropdown>();
 
-        string[] keys = new string[Keys.Length];
+        string[] texts = new string[Keys.Length];
 
-        string Key = "";
+        string langage_Key = "";
         if (langage == Langage.English)
         {
-            Key = Localize.Key_English;
+            langage_Key = Localize.Key_English;
         }
         else
         {
-            Key = Localize.Key_Japanese;
+            langage_Key = Localize.Key_Japanese;
         }
 
-        for (int i = 0; i < keys.Length; i++)
+        for (int i = 0; i < texts.Length; i++)
         {
-            keys[i] = Localize._localizeData[Keys[i]][Key];
+            texts[i] = Localize._localizeData[Keys[i]][langage_Key];
         }
 
         // The selected index is saved and restored, so switching language keeps the same choice.
@@ -59,9 +59,9 @@ public class Translation_Dropdown : MonoBehaviour
 
         List<TMP_Dropdown.OptionData> list_option = new List<TMP_Dropdown.OptionData>();
 
-        for (int i = 0; i < keys.Length; i++)
+        for (int i = 0; i < texts.Length; i++)
         {
-            list_option.Add(new TMP_Dropdown.OptionData(keys[i]));
+            list_option.Add(new TMP_Dropdown.OptionData(texts[i]));
         }
 
         dropdown.AddOptions(list_option);

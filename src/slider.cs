@@ -7,7 +7,7 @@ public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
 
 	
     private float time;
-    private int A;
+    private int Enter;
 	
 
     private Slider Slider;
@@ -26,7 +26,7 @@ public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
         Slider = SLIDER.GetComponent<Slider>();
     }
     void Update () {
-		if (A==1)
+		if (Enter==1)
 		{
             time = time + Time.deltaTime;
             // After 3 seconds of hovering, the click fires once and the timer starts again.
@@ -39,7 +39,7 @@ public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
         }
         // Leaving resets the timer, so the slider shows 0 and the next hover starts counting
         // again.
-        if (A==0)
+        if (Enter==0)
         {
             time = 0.0f;
         }
@@ -50,11 +50,11 @@ public class slider : MonoBehaviour, IPointerEnterHandler,IPointerExitHandler
 
     public void OnPointerEnter(PointerEventData eventData)//カーソルが当たった時
     {
-		A=1;
+		Enter=1;
 
     }
     public void OnPointerExit(PointerEventData eventData)//カーソルから離れたとき
     {
-        A=0;
+        Enter=0;
     }
 }

@@ -4,9 +4,9 @@ using UnityEngine.UI;
 public class title_o : MonoBehaviour {
     private Text Text;
     public GameObject sphere;
-    bool c;
+    bool letter_fixed;
     void Start () {
-        c = false;
+        letter_fixed = false;
         Text = GetComponentInChildren<Text>();
     }
 	
@@ -14,13 +14,13 @@ public class title_o : MonoBehaviour {
 	void Update () {
 	    // The first time the sphere is inactive, the animator is removed and the letter is fixed
 	    // as a plain o. This happens only once.
-	    if(c == false)
+	    if(letter_fixed == false)
         {
             if(sphere.activeSelf == false)
             {
                 Destroy(gameObject.GetComponent<TypefaceAnimator>());
                 Text.text = "\n   o\n";
-                c = true;
+                letter_fixed = true;
             }
         }
 	}

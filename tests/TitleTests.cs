@@ -51,7 +51,7 @@ public class TitleTests
         var creater = go.AddComponent<TitleCreater>();
         var images = new[] { go.AddComponent<UnityEngine.UI.RawImage>(), go.AddComponent<UnityEngine.UI.RawImage>() };
         typeof(TitleCreater).GetField("raw_image", Private).SetValue(creater, images);
-        typeof(TitleCreater).GetField("f", Private).SetValue(creater, 15f);
+        typeof(TitleCreater).GetField("fade_Step", Private).SetValue(creater, 15f);
         creater.Camera_Change_1().MoveNext();
         Assert.Equal(14 / 15f, images[0].color.a, 3);
         Assert.Equal(1 / 15f, images[1].color.a, 3);
