@@ -214,7 +214,7 @@ public class GazeLinkLine_Create : MonoBehaviour
 
         float distance = Mathf.Sqrt(Mathf.Pow(v1_x, 2.0f) + Mathf.Pow(v1_y, 2.0f));
 
-        GameObject obj = (GameObject)Instantiate(gazeLinkLine_Obj);
+        GameObject obj = Instantiate(gazeLinkLine_Obj);
         obj.name = time.ToString();
         obj.transform.SetParent(gazeLinkLineCanvas_Transform, false);
         obj.transform.SetAsFirstSibling();

@@ -326,10 +326,10 @@ public class GazeView : MonoBehaviour
     IEnumerator TakeScreenShot_Coroutine()
     {
         yield return new WaitForSeconds(1f);
-        string temp = @".\YOUR_RECORD\";
-        if (!Directory.Exists(temp))
+        string folderPath = @".\YOUR_RECORD\";
+        if (!Directory.Exists(folderPath))
         {
-            Directory.CreateDirectory(temp);
+            Directory.CreateDirectory(folderPath);
         }
 
         gazeViewSceenShot_1Second = gazeViewSceenShot_1SecondPath + playDate + ".png";

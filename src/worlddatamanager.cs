@@ -182,14 +182,14 @@ public class worlddatamanager : MonoBehaviour {
 
         //Now
         myscore = int.Parse(Ranking.nowscore);
-        int nowscore = 1;
+        int nowrank = 1;
         // Rank is 1 plus the count of higher scores, so equal scores share a rank.
         for (k = datanum + datascore; k < (Data_sum + 1) * datascore; k += datascore)
         {
             data = int.Parse(d[k]);
             if (myscore < data)
             {
-                nowscore += 1;
+                nowrank += 1;
             }
         }
 
@@ -197,29 +197,29 @@ public class worlddatamanager : MonoBehaviour {
 
 		//Best
 		myscore = int.Parse(Ranking.bestscore);
-        int bestscore = 1;
+        int bestrank = 1;
         for (k = datanum + datascore; k < (Data_sum + 1) * datascore; k += datascore)
         {
             data = int.Parse(d[k]);
             if (myscore < data)
             {
-                bestscore += 1;
+                bestrank += 1;
             }
         }
-        Youdata.text = "<You-Now> No." + nowscore + " : " + Ranking.nowscore + " " + Ranking.nowscore_time+ "\n<You-Best> No." + bestscore + " : " + Ranking.bestscore + " " + Ranking.bestscore_time;
+        Youdata.text = "<You-Now> No." + nowrank + " : " + Ranking.nowscore + " " + Ranking.nowscore_time+ "\n<You-Best> No." + bestrank + " : " + Ranking.bestscore + " " + Ranking.bestscore_time;
     }
     
     void RankingText()
     {
 		int rank;
-		if(i > 5*(ranknum+1))
+		if(i > datascore*(ranknum+1))
         {
             rank = ranknum;
         } else
         {
-            // i counts the fields read. Dividing by 5 gives rows, and the minus 1 drops row 0.
+            // i counts the fields read. Dividing by datascore (5) gives rows, and the minus 1 drops row 0.
             // Example: i = 25 gives 4 ranks.
-            rank = (i / 5) - 1 ;
+            rank = (i / datascore) - 1 ;
         }
         Rank_obj = new GameObject[rank];
 
