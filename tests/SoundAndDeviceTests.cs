@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using Xunit;
 using static PlayerRun;
 
-/// <summary>Issue 8: sound settings, mute cycle, BGM choice, screenshot, vibration device, access log and the Showcase
+/// <summary>Sound settings, mute cycle, BGM choice, screenshot, vibration device, access log and the Showcase
 /// scene (the TMP validators are in ValidatorTests).</summary>
 public class SoundAndDeviceTests
 {

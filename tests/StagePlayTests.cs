@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static PlayerRun;
 
-/// <summary>Issue 5, from the Title (which sets the options). The ball leaves 4.1 s in, down at the stage speed plus a random
+/// <summary>A stage, played from the Title (which sets the options). The ball leaves 4.1 s in, down at the stage speed plus a random
 /// sideways part: a racket held wide returns it, and a 1 × 1 stage's block is hit at a known time.</summary>
 public class StagePlayTests
 {
